@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class BeyondBound : MonoBehaviour {
+    private SpriteRenderer render;
+	// Use this for initialization
+	void Start () {
+        render = transform.GetComponent<SpriteRenderer>();
+	}
+    //可见性
+    void OnBecameVisible()
+    {
+        // render is null when the object has no SpriteRenderer.
+        if (render == null) return;
+        AgentTools.DebugLogTime("OnBecameVisible");
+        render.enabled = true;
+    }
+    //不可见性
+    void OnBecameInvisible()
+    {
+        if (render == null) return;
+        AgentTools.DebugLogTime("OnBecameInvisible");
+
+        render.enabled = false;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; it serves only as a component that can be attached to an object.
+/// </summary>
+public class Line : MonoBehaviour {
+}

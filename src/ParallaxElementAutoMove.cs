@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class ParallaxElementAutoMove : MonoBehaviour
+{
+    public float HorizontalSpeed;
+    public float HorizontalWidth = 23f;
+
+    protected virtual void Start()
+    {
+    }
+
+    protected virtual void Update()
+    {
+        foreach (Transform transform in base.transform)
+        {
+            transform.localPosition += new Vector3(HorizontalSpeed * Time.deltaTime, 0f, 0f);
+            // Wrapping by twice the width moves a child leaving one side to the other side. With
+            // width 23, x = -23.5 becomes 22.5. Only one wrap happens per frame.
+            if (transform.localPosition.x < -HorizontalWidth)
+            {
+                transform.localPosition += new Vector3(HorizontalWidth * 2, 0f, 0f);
+                continue;
+            }
+            else if (transform.localPosition.x > HorizontalWidth)
+            {
+                transform.localPosition -= new Vector3(HorizontalWidth * 2, 0f, 0f);
+                continue;
+            }
+        }
+    }
+}
