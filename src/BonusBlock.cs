@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Each child object is one hidden reward, handed out last child first, one per hit from below.
 /// </summary>
-public class BonusBlock : MonoBehaviour
+public class BonusBlock : MonoBehaviour, IPlayerRespawnListener
 {
     public GameObject EffectObject;
 
@@ -146,7 +146,7 @@ public class BonusBlock : MonoBehaviour
             _FirstRespawn = true;
             _startPosition = (Vector2)this.transform.position;
         }
-        else if (LevelManager.Instance.LevelState == ELevelState.E_LEVEL_S_FAIL)
+        else if (LevelManager.Instance.LevelState == ELevelState.E_LEVEL_S_FAILED)
         {
             this.transform.position = _startPosition;
 

@@ -6,7 +6,7 @@ using DG.Tweening;
 /// 金币类，继承此类
 /// </summary>
 [System.Serializable]
-public class Coin : MonoBehaviour {
+public class Coin : MonoBehaviour, IPlayerRespawnListener {
     /// <summary>
     /// 获取金币的粒子效果
     /// </summary>

@@ -5,7 +5,7 @@ using DG.Tweening;
 /// Bounce pad whose push direction comes from its z rotation: 0 pushes up, 90 right, 180 down, 270
 /// left.
 /// </summary>
-public class ElasticBlock : MonoBehaviour {
+public class ElasticBlock : MonoBehaviour, IPlayerRespawnListener {
 
     public GameObject Effect;
 
@@ -179,7 +179,7 @@ public class ElasticBlock : MonoBehaviour {
             _FirstRespawn = true;
             _startPosition = (Vector2)this.transform.position;
         }
-        else if (LevelManager.Instance.LevelState == ELevelState.E_LEVEL_S_FAIL)
+        else if (LevelManager.Instance.LevelState == ELevelState.E_LEVEL_S_FAILED)
         {
             this.transform.position = _startPosition;
             this.gameObject.SetActive(true);

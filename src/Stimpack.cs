@@ -1,6 +1,6 @@
 using UnityEngine;
 //血量收集
-public class Stimpack : MonoBehaviour
+public class Stimpack : MonoBehaviour, IPlayerRespawnListener
 {
     /// <summary>
     /// 血量收集点

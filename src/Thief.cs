@@ -5,7 +5,7 @@ using UnityEngine;
 /// direction. It is destroyed when the probe ahead finds something in _sidesLayerMask, or when it
 /// touches the player.
 /// </summary>
-public class Thief : MonoBehaviour {
+public class Thief : MonoBehaviour, IPlayerRespawnListener {
     public LayerMask _sidesLayerMask;
     public float Speed = 3f;
     public float TriggerDistance = 20f;

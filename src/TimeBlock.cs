@@ -5,7 +5,7 @@ using DG.Tweening;
 /// Platform that shakes for TimeValue seconds after being landed on, then vanishes for TimeCD
 /// seconds and comes back.
 /// </summary>
-public class TimeBlock : MonoBehaviour {
+public class TimeBlock : MonoBehaviour, IPlayerRespawnListener {
 
     public GameObject Effect;
     protected bool _FirstRespawn;
@@ -158,7 +158,7 @@ public class TimeBlock : MonoBehaviour {
             _FirstRespawn = true;
             _startPosition = (Vector2)this.transform.position;
         }
-        else if (LevelManager.Instance.LevelState == ELevelState.E_LEVEL_S_FAIL)
+        else if (LevelManager.Instance.LevelState == ELevelState.E_LEVEL_S_FAILED)
         {
             this.transform.position = _startPosition;
             _curTime = TimeValue ;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Works like Thief, but also hops while moving and has no player-contact handler.
 /// </summary>
-public class Tumbleweed : MonoBehaviour {
+public class Tumbleweed : MonoBehaviour, IPlayerRespawnListener {
     public LayerMask _sidesLayerMask;
     public float Speed = 3f;
     //启动后弹跳的速度
