@@ -18,6 +18,8 @@ public class FinishLevel : MonoBehaviour
 				box.size = new Vector2(1,3);
 			}
 		}
+		if (FinishAnim)
+			StartCoroutine(PlayFinishAnim());
 	}
 	
 

@@ -48,6 +48,10 @@ public class ImageAnim : MonoBehaviour
 	private WaitForSeconds startpagewait = new WaitForSeconds (0.25f);
     private IEnumerator coroutine;
     public bool destroyWhenFinish;
+    /// <summary>
+    /// When set, a Once run hides the image at its last frame; when cleared the last frame stays.
+    /// </summary>
+    public bool timeVisible = true;
     WaitForSeconds shortWait;
     WaitForSeconds longWait;
     void Start ()
@@ -79,6 +83,33 @@ public class ImageAnim : MonoBehaviour
         image.sprite = m_sprites[0];
         image.SetNativeSize();
         StartCoroutine(LoadSprites(MaxFrame));
+    }
+
+    /// <summary>
+    /// Starts a run like ManualStart and calls OnComplete once the delay and every frame are over.
+    /// </summary>
+    public void Play(System.Action OnComplete = null)
+    {
+        ManualStart();
+        if (OnComplete != null)
+        {
+            StartCoroutine(WaitComplete(OnComplete));
+        }
+    }
+
+    IEnumerator WaitComplete(System.Action OnComplete)
+    {
+        yield return new WaitForSeconds(MaxFrame * playSpeed + delay);
+        OnComplete();
+    }
+
+    /// <summary>
+    /// Shows the given frame, clamped to the sprites there are.
+    /// </summary>
+    public void Goto(int frame)
+    {
+        image.sprite = m_sprites[Mathf.Clamp(frame, 0, m_sprites.Length - 1)];
+        image.SetNativeSize();
     }
 
 	private bool becamevis = false;
@@ -133,11 +164,11 @@ public class ImageAnim : MonoBehaviour
                 yield return shortWait;
                 image.sprite = m_sprites[i];
                 image.SetNativeSize();
-                // When the last frame is reached, the image is hidden and, if destroyWhenFinish is
-                // set, the object is destroyed.
+                // When the last frame is reached, the image is hidden (unless timeVisible is
+                // cleared) and, if destroyWhenFinish is set, the object is destroyed.
                 if (i == max - 1 && playStyle == AnimPalyStyle.Once && transform.name != "selectlevel")
                 {                
-                    image.color = new Color(1, 1, 1, 0);
+                    image.color = new Color(1, 1, 1, timeVisible ? 0 : 1);
                     if (destroyWhenFinish)
                         Destroy(this.gameObject);
                 }

@@ -29,6 +29,7 @@ public class MaskEffect : MonoBehaviour {
 			// for the next load.
 			invokeCheck = false;
             ContextManager.Instance.Replace(null);
+            Invoke("ia", 0.3f);
         }
     }
 

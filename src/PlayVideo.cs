@@ -7,6 +7,14 @@ public class PlayVideo : MonoBehaviour {
     bool valid = true;
     void Start () {
     }
+    void OnTriggerEnter2D(Collider2D collider) {
+        // Only the first touch by the player starts the movie.
+        if (!valid || collider.GetComponent<CharacterBehavior>() == null)
+            return;
+        player = collider.GetComponent<CharacterBehavior>();
+        valid = false;
+        StartCoroutine(ShowVideo());
+    }
     IEnumerator ShowVideo() {
         yield return new WaitForSeconds (.5f);
         LevelManager.Instance.ShowMobileControls();

@@ -35,6 +35,7 @@ public class TexController : MonoBehaviour
             {
                 trans[i].gameObject.SetActive(true);
                 images[i].sprite = pad.upSps[i];
+                cell.curGroundIndex = i;
             }
             else
             {

@@ -127,6 +127,9 @@ public class UIGameReadyView : AnimateView
         if (btnBuy != null)
         {
             Button btnBuyComp = btnBuy.GetComponent<Button>();
+            // Rewired on each refresh, so one tap asks to buy once.
+            btnBuyComp.onClick.RemoveAllListeners();
+            btnBuyComp.onClick.AddListener(() => OnShopItemBuyCallBack(false, index));
         }
         Transform owne = item.Find ("Owne");
         if(owne)
@@ -172,6 +175,8 @@ public class UIGameReadyView : AnimateView
     {
 		_currentIndex = index;
 		_currentData = DM.GetShopDataByTypeAndIndex (EShopType.E_SHOP_T_PROP, index);
+		// Paid only when the coins cover the rent and the prop is not owned yet.
+		OnUseCoinBuyFinishCallback (DM.GetRealMoney () >= _currentData.Rent && !LevelManager.Instance.CurPropItemStatus [index]);
 	}
 
     protected void OnUseCoinBuyFinishCallback(bool bSucceed)

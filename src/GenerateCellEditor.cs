@@ -1,0 +1,100 @@
+using UnityEngine;
+
+/// <summary>
+/// The level editor's state and acts, called by DragHelper, ClickHelper, CoinCreator, Route,
+/// ButtonHandlerForKalo and TexController.
+/// </summary>
+public partial class GenerateCell
+{
+    public bool editState, editHide, editBg, dragCell, addToggleIsOn;
+    // The check mark of the chosen ground texture button.
+    public Transform curNewEditTex;
+    // Index of the ground texture chosen in TexController.
+    public int curGroundIndex;
+
+    Transform coinHide, tankExt;
+    Vector3? lastRoute;
+
+    public void AddToggleSetOn()
+    {
+        addToggleIsOn = true;
+    }
+
+    // Snaps to the integer grid.
+    public void AdjustLocation(Transform t)
+    {
+        t.position = new Vector3(Mathf.Round(t.position.x), Mathf.Round(t.position.y), t.position.z);
+    }
+
+    // True for the Hide block whose hidden coins are shown, and for those coins.
+    public bool IsHideOne(Transform t)
+    {
+        return coinHide != null && (t == coinHide || t.parent == coinHide);
+    }
+
+    // Shows the hidden coins of a Hide block in a column above it, one unit apart.
+    public void CoinMove(Transform hide)
+    {
+        CancelCoinMove();
+        coinHide = hide;
+        int k = 0;
+        foreach (Transform c in hide)
+        {
+            var r = c.GetComponent<SpriteRenderer>();
+            if (r == null || c.name.StartsWith("hidecoin")) continue;
+            r.enabled = true;
+            c.position = hide.position + Vector3.up * ++k;
+        }
+    }
+
+    // Puts the shown coins back into their block, hidden.
+    public void CancelCoinMove()
+    {
+        if (coinHide == null) return;
+        foreach (Transform c in coinHide)
+        {
+            var r = c.GetComponent<SpriteRenderer>();
+            if (r == null || c.name.StartsWith("hidecoin")) continue;
+            r.enabled = false;
+            c.position = coinHide.position;
+        }
+        coinHide = null;
+    }
+
+    // Shows the extension cells of a cross/center block (its children tagged ExtCordChild).
+    public void ShowExtCord(Transform t)
+    {
+        foreach (Transform c in t)
+            if (c.CompareTag("ExtCordChild")) c.gameObject.SetActive(true);
+    }
+
+    // Shows the stretch handles of this tank and hides those of the tank shown before.
+    public void ShowTankExt(Transform t)
+    {
+        if (tankExt && tankExt != t) SetStretch(tankExt, false);
+        tankExt = t;
+        SetStretch(t, true);
+    }
+
+    void SetStretch(Transform t, bool on)
+    {
+        foreach (var c in t.GetComponentsInChildren<Transform>(true))
+            if (c.name.StartsWith("stretch")) c.gameObject.SetActive(on);
+    }
+
+    // The pointer drawing a route entered a Route cell: its grid point joins routePos.
+    public void RouteLink(Vector3 position)
+    {
+        if (!editState || CurMapconfig == null) return;
+        var p = new Vector3(Mathf.Round(position.x), Mathf.Round(position.y), 0);
+        if (p == lastRoute) return;
+        lastRoute = p;
+        CurMapconfig.routePos += "route=" + p.x + "=" + p.y + "=";
+    }
+
+    public Sprite GetCurrGroundSp()
+    {
+        var pad = FindObjectOfType<TexPad>();
+        return pad ? pad.upSps[curGroundIndex] : null;
+    }
+}

@@ -1,0 +1,23 @@
+// It stands in for the Android side of the bridge (the phone's Java plugin), which is not rebuilt.
+using System.Collections.Generic;
+
+/// <summary>
+/// Records every call made through MessageRecver and answers the ones that return a value.
+/// </summary>
+public static class AndroidBridge
+{
+    /// <summary>
+    /// The calls received, in order, e.g. "getAvailMemory" or "rate".
+    /// </summary>
+    public static List<string> Calls = new List<string>();
+    /// <summary>
+    /// The free memory the phone reports, in MB.
+    /// </summary>
+    public static int AvailMemory = 512;
+
+    public static string CallStatic(string method)
+    {
+        Calls.Add(method);
+        return method == "getAvailMemory" ? AvailMemory.ToString() : string.Empty;
+    }
+}
