@@ -15,6 +15,12 @@ public static class AndroidBridge
     /// </summary>
     public static int AvailMemory = 512;
 
+    // Each scene starts with no calls recorded, like Handheld.Played.
+    static AndroidBridge()
+    {
+        UnityEngine.Engine.OnReset += () => Calls.Clear();
+    }
+
     public static string CallStatic(string method)
     {
         Calls.Add(method);
