@@ -19,8 +19,8 @@ public class DataManager : PersistentSingleton<DataManager>
 {
     private const string UserDataKey = "UserData";
 
-    // The player's full health without props.
-    public int BaseHealth = 3;
+    // The player's full health (the laser deals all of it).
+    public int Health = 3;
     // Coins of a new user.
     public int StartMoney = 100;
 
@@ -29,14 +29,6 @@ public class DataManager : PersistentSingleton<DataManager>
 
     private ShopDataMap _shopData;
     private UserData _user;
-
-    /// <summary>
-    /// The player's full health: the heart prop adds one.
-    /// </summary>
-    public int Health
-    {
-        get { return BaseHealth + (HasProp(PublicDefinition.PROP_ITEM_HEART) ? 1 : 0); }
-    }
 
     public bool HasProp(int index)
     {

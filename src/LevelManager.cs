@@ -99,7 +99,7 @@ public class LevelManager : PersistentSingleton<LevelManager>
     }
 
     /// <summary>
-    /// Applies the owned props: the eye shows what the masks hide (the heart is in DataManager.Health).
+    /// Applies the owned props: the eye shows what the masks hide.
     /// </summary>
     public void UpdatePropUI()
     {

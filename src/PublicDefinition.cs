@@ -12,7 +12,6 @@ public static class PublicDefinition
 
     // Indexes of props among the shop's props (ShopData.json).
     public const int PROP_ITEM_EYE = 0;
-    public const int PROP_ITEM_HEART = 1;
 
     // Effect kinds; the value is the index into GameManager.Effects.
     public enum signType
