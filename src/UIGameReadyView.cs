@@ -189,6 +189,7 @@ public class UIGameReadyView : AnimateView
 			LevelManager.Instance.CurPropItemStatus[_currentIndex] = true;
 			UpdateItemProp (_currentIndex);
 			DM.SaveUserData ();
+			UpdateTopView ();
 
 			LevelManager.Instance.UpdatePropUI ();
 			if(_currentIndex == PublicDefinition.PROP_ITEM_EYE)

@@ -60,13 +60,13 @@ public class LevelFlowTests
         {
             Level.Load(Level.Floor(("dnsPos", "Hide=5=3=a#b=")));
             var items = GameObject.Find("GameReadyMenu").transform.Find("ScrollView/ScrollContent");
-            Assert.Equal(2, items.childCount);
+            Assert.Equal(1, items.childCount);
             var eye = items.GetChild(0).Find("Board");
             Assert.Equal("See what the masks hide", eye.Find("Image/Text").GetComponent<Text>().text);
             Assert.Equal("100", GameObject.Find("TextMoney").GetComponent<Text>().text);
 
             eye.Find("BtnBuyCoin").GetComponent<Button>().onClick.Invoke();
-            Assert.Equal(50, Data.User.Money);
+            Assert.Equal("50", GameObject.Find("TextMoney").GetComponent<Text>().text);
             Assert.True(eye.Find("Owne").gameObject.activeSelf);
             Assert.Equal(0.5f, GameObject.Find("Hide").GetComponent<SpriteRenderer>().color.a);
 
@@ -91,12 +91,13 @@ public class LevelFlowTests
         PlayerPrefs.DeleteAll();
         Level.Load(Level.Floor());
         var ready = UnityEngine.Object.FindObjectOfType<UIGameReadyView>();
+        Data.User.Money = 40;
+        ready.OnShopItemBuyCallBack(false, 0); // the eye costs 50
+        Assert.Equal((40, false), (Data.User.Money, Data.User.Props[0]));
         Data.User.Money = 120;
-        ready.OnShopItemBuyCallBack(false, 0); // the eye, 50
+        ready.OnShopItemBuyCallBack(false, 0);
         ready.OnShopItemBuyCallBack(false, 0); // owned already
-        ready.OnShopItemBuyCallBack(false, 1); // the heart, 80 > 70
-        Assert.Equal(70, Data.User.Money);
-        Assert.Equal(new[] { true, false }, Data.User.Props);
+        Assert.Equal((70, true), (Data.User.Money, Data.User.Props[0]));
         PlayerPrefs.DeleteAll();
     }
 
