@@ -32,7 +32,7 @@ public string name;
 		Vector3 pos=Input.mousePosition;
 		float staytime=0;
 		while (Input.GetMouseButton (0)){
-			if(Vector3.Distance(Input.mousePosition,pos)<50)
+			if(Vector3.Distance(Input.mousePosition,pos)>=50)
 				staytime=0;
 
 			staytime+=Time.fixedDeltaTime;
