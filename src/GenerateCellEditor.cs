@@ -82,14 +82,18 @@ public partial class GenerateCell
             if (c.name.StartsWith("stretch")) c.gameObject.SetActive(on);
     }
 
-    // The pointer drawing a route entered a Route cell: its grid point joins routePos.
+    // The pointer drawing a route entered a Route cell: a line cell (slot 40) is laid on its grid
+    // point and kept in linemovePos, named LineMove<x>_<y> as Stretch looks line cells up.
     public void RouteLink(Vector3 position)
     {
         if (!editState || CurMapconfig == null) return;
         var p = new Vector3(Mathf.Round(position.x), Mathf.Round(position.y), 0);
         if (p == lastRoute) return;
         lastRoute = p;
-        CurMapconfig.routePos += "route=" + p.x + "=" + p.y + "=";
+        var line = Instantiate(prefabs[40], p, Quaternion.identity);
+        line.name = "LineMove" + p.x + "_" + p.y;
+        line.transform.SetParent(parents[40]);
+        CurMapconfig.linemovePos += line.name + "=" + p.x + "=" + p.y + "=";
     }
 
     public Sprite GetCurrGroundSp()

@@ -66,7 +66,8 @@ public class EditorTests
         Assert.NotNull(placed.GetComponent<DragHelper>());
         Assert.Equal(new[] { Vector3.zero, Vector3.one }, marks.Select(m => m.localScale));
         Assert.Equal(new[] { false, false, true, false }, tex.trans.Select(t => t.gameObject.activeSelf));
-        Assert.EndsWith("route=-3=-3=route=-2=-3=", Gene.CurMapconfig.routePos);
+        Assert.Equal("LineMove-3_-3=-3=-3=LineMove-2_-3=-2=-3=", Gene.CurMapconfig.linemovePos);
+        Assert.True(GameObject.Find("LineMove-2_-3"));
 
         // A test play, then back to editing: the map is placed again from the saved lists.
         InputScript.Tap("Go", "OnGoCallback");
@@ -139,15 +140,20 @@ public class EditorTests
     }
 
     [Fact]
-    public void ColliderEditHelperDeletesAfterTwoSecondsHeldAwayFromThePress()
+    public void ColliderEditHelperDeletesAfterTwoSecondsHeldStill()
     {
         SceneBuilder.Build(true);
         var wire = Box("wire", null, Vector3.zero, typeof(ColliderEditHelper));
         int f = Time.frameCount + 1;
-        InputScript.Run(new[] { $"{f} mouse down 0 0", $"{f + 1} mouse move 1 0", $"{f + 115} end" });
+        InputScript.Run(new[] { $"{f} mouse down 0 0", $"{f + 115} end" });
         Assert.True(wire);
         Engine.Run(10);
         Assert.False(wire);
+
+        wire = Box("wire", null, Vector3.zero, typeof(ColliderEditHelper));
+        f = Time.frameCount + 1;
+        InputScript.Run(new[] { $"{f} mouse up 0 0", $"{f + 1} mouse down 0 0", $"{f + 2} mouse move 1 0", $"{f + 150} end" });
+        Assert.True(wire); // moved away from the press: no long press
     }
 
     // A handle with Stretch (the tag and center set before it wakes, as a scene holds them).
