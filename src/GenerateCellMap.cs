@@ -79,114 +79,11 @@ public partial class GenerateCell
     /// </summary>
     IEnumerator ShowMap1()
     {
-        if (CurMapconfig == null)
-        {
-            yield break;
-        }
+        if (CurMapconfig == null) yield break;
+        var c = CurMapconfig;
         int index = 0;
-        string[] a = CurMapconfig.roadsPos.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-        for (int i = 0; i + 2 < a.Length; i = i + 3)
-        {
-            string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-
-            SetBound(x, y);
-            GameObject b = Instantiate(prefabs[index]);
-            b.transform.position = new Vector3(x, y, 0);
-            b.name = name;
-            b.transform.SetParent(parents[index]);
-        }
-
-        index++;
-        a = CurMapconfig.monsterPos.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-        for (int i = 0; i + 2 < a.Length; i = i + 3)
-        {
-            string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-
-            SetBound(x, y);
-            GameObject b = Instantiate(prefabs[index]);
-            b.transform.position = new Vector3(x, y, 0);
-            b.name = name;
-            b.transform.SetParent(parents[index]);
-        }
-
-        index++;
-        a = CurMapconfig.goldPos.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-        for (int i = 0; i + 2 < a.Length; i = i + 3)
-        {
-            string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-
-            SetBound(x, y);
-            GameObject b = Instantiate(prefabs[index]);
-            b.transform.position = new Vector3(x, y, 0);
-            b.name = name;
-            b.transform.SetParent(parents[index]);
-        }
-
-        index++;
-        a = CurMapconfig.bazzPos.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-        for (int i = 0; i + 2 < a.Length; i = i + 3)
-        {
-            string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-
-            SetBound(x, y);
-            GameObject b = Instantiate(prefabs[index]);
-            b.transform.position = new Vector3(x, y, 0);
-            b.name = name;
-            b.transform.SetParent(parents[index]);
-        }
-
-        index++;
-        a = CurMapconfig.bloodPos.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-        for (int i = 0; i + 2 < a.Length; i = i + 3)
-        {
-            string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-
-            SetBound(x, y);
-            GameObject b = Instantiate(prefabs[index]);
-            b.transform.position = new Vector3(x, y, 0);
-            b.name = name;
-            b.transform.SetParent(parents[index]);
-        }
-
-        index++;
-        a = CurMapconfig.crossPos.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-        for (int i = 0; i + 2 < a.Length; i = i + 3)
-        {
-            string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-
-            SetBound(x, y);
-            GameObject b = Instantiate(prefabs[index]);
-            b.transform.position = new Vector3(x, y, 0);
-            b.name = name;
-            b.transform.SetParent(parents[index]);
-        }
-
-        index++;
-        a = CurMapconfig.endPos.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-        for (int i = 0; i + 2 < a.Length; i = i + 3)
-        {
-            string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-
-            SetBound(x, y);
-            GameObject b = Instantiate(prefabs[index]);
-            b.transform.position = new Vector3(x, y, 0);
-            b.name = name;
-            b.transform.SetParent(parents[index]);
-        }
+        foreach (var list in new[] { c.roadsPos, c.monsterPos, c.goldPos, c.bazzPos, c.bloodPos, c.crossPos, c.endPos })
+            PlaceList(list, index++);
         loadednum++;
         yield return null;
     }
