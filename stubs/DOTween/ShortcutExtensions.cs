@@ -63,7 +63,7 @@ namespace DG.Tweening
             {
                 var a = t.position;
                 int n = Math.Max(2, (int)Math.Round(duration * 10f));
-                var rnd = new System.Random();
+                var rnd = new System.Random(n); // seeded: a run repeats exactly
                 var offs = new Vector3[n + 1];
                 for (int i = 0; i < n; i++)
                 {
