@@ -152,7 +152,7 @@ public class HazardTests
     {
         var p = Level.Play(Level.Floor());
         var shot = Object.Instantiate(SceneBuilder.SlotPrefab(slot), new Vector3(4, 1, 0), Quaternion.Euler(0, 0, angle)).GetComponent<Projectile>();
-        if (aimed) shot.CollisionMask = 1 << 9; // as a launcher aims it at the players
+        shot.CollisionMask = aimed ? 1 << 9 : 0; // as a launcher aims it at the players, or not
         if (shot is CastProjectile cast) { cast.Direction = Vector2.left; cast.Speed = 3f; cast.TimeToLive = 3f; cast.Damage = 10; }
         for (int i = 0; i < 60 && !p.BehaviorState.IsDead; i++) Engine.Step();
         Assert.Equal(aimed, p.BehaviorState.IsDead);

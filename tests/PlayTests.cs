@@ -123,10 +123,10 @@ public class PlayTests
     }
 
     [Fact]
-    public void Blocks_PushBlockRisesBeltCarriesPubuDropsAndComesBackCrossClosesBehind()
+    public void Blocks_PushBlockRisesBeltCarriesPubuDropsAndComesBackCrossClosesBehindPulleyTips()
     {
         var p = Level.Play(Gaps(new[] { 6 }, ("pushPos", "pb=3=2.6="), ("lvdaiPos", "belt=6=0="),
-            ("pubuPos", "fall=10=1="), ("crossPos", "oneway=13=1=")));
+            ("pubuPos", "fall=10=1="), ("crossPos", "oneway=13=1="), ("hualunPos", "hl=17=2=")));
         RunTo(2.9f);
         Press("Jump", 10);
         Engine.Run(40);
@@ -144,6 +144,12 @@ public class PlayTests
         Engine.Run(180);
         Assert.True(fall.activeSelf);
         Assert.Equal(new Vector3(10, 1, 0), fall.transform.position);
+
+        Put(16, 2.6f); // on the pulley's left board: that side goes down, the other up
+        Engine.Run(30);
+        var l = GameObject.Find("hl").transform.Find("l");
+        Assert.True(l.localScale.x > 3.75f);
+        Assert.Equal(7.5f - l.localScale.x, l.parent.Find("r").localScale.x, 3);
     }
 
     [Fact]
@@ -195,9 +201,9 @@ public class PlayTests
     [Fact]
     public void DieAndRespawn_AFallKillsThePandaWhoComesBackAtTheCheckPointWithTheBlocksReset()
     {
-        var p = Level.Play(Gaps(new[] { 9, 10 }, ("savePos", "cp=5=1="), ("pushPos", "pb=3=2.6="), ("xiaotouPos", "thief=18=3=")));
+        var p = Level.Play(Gaps(new[] { 9, 10 }, ("savePos", "cp=5=1="), ("pushPos", "pb=3=2.6="), ("xiaotouPos", "thief=25=3=")));
         var thief = Find("thief");
-        Engine.Run(180); // the thief runs into the gap: the level limits put it away
+        Engine.Run(180); // the thief falls past the floor's end: the level limits put it away
         Assert.False(thief.activeSelf);
         RunTo(2.9f);
         Press("Jump", 10);
