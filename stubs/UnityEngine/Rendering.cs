@@ -48,9 +48,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         [NonSerialized] internal bool visible;
-        public bool isVisible => visible;
         internal virtual Vector2 Size => Vector2.one;
 
         // Position ± half the (sprite) size through the lossy scale.
@@ -106,35 +104,21 @@ namespace UnityEngine
 
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
-    [Serializable]
     public class AnimatorControllerParameter
     {
         public string name;
         public AnimatorControllerParameterType type;
-        public float defaultFloat;
-        public int defaultInt;
-        public bool defaultBool;
     }
 
     public class RuntimeAnimatorController : Object { }
 
-    // Holds parameter values; no states or clips run. Setting an unknown parameter is ignored.
+    // No controller assets exist here, so an animator has no parameters and runs no states:
+    // setting a parameter is ignored, as Unity ignores an unknown name.
     public class Animator : Behaviour
     {
-        public float speed = 1f;
         public RuntimeAnimatorController runtimeAnimatorController;
-        internal List<AnimatorControllerParameter> param = new List<AnimatorControllerParameter>();
-        [NonSerialized] internal int state;
 
-        public AnimatorControllerParameter[] parameters => param.ToArray();
-
-        // Stand-in: the owner declares the controller's parameters.
-        public void AddParameter(string name, AnimatorControllerParameterType type)
-        {
-            if (Get(StringToHash(name)) == null) param.Add(new AnimatorControllerParameter { name = name, type = type });
-        }
-
-        AnimatorControllerParameter Get(int hash) => param.FirstOrDefault(p => StringToHash(p.name) == hash);
+        public AnimatorControllerParameter[] parameters => new AnimatorControllerParameter[0];
 
         public static int StringToHash(string name)
         {
@@ -143,19 +127,10 @@ namespace UnityEngine
             return (int)h;
         }
 
-        public void SetBool(string name, bool v) => SetBool(StringToHash(name), v);
-        public void SetBool(int id, bool v) { var p = Get(id); if (p != null) p.defaultBool = v; }
-        public bool GetBool(string name) => GetBool(StringToHash(name));
-        public bool GetBool(int id) => Get(id)?.defaultBool ?? false;
-        public void SetFloat(string name, float v) => SetFloat(StringToHash(name), v);
-        public void SetFloat(int id, float v) { var p = Get(id); if (p != null) p.defaultFloat = v; }
-        public float GetFloat(string name) => Get(StringToHash(name))?.defaultFloat ?? 0f;
-        public void SetInteger(string name, int v) { var p = Get(StringToHash(name)); if (p != null) p.defaultInt = v; }
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void SetTrigger(int id) { var p = Get(id); if (p != null) p.defaultBool = true; }
-        public void ResetTrigger(string name) { var p = Get(StringToHash(name)); if (p != null) p.defaultBool = false; }
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => state = StringToHash(stateName);
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) => state = stateNameHash;
+        public void SetBool(string name, bool v) { }
+        public void SetFloat(string name, float v) { }
+        public void SetTrigger(string name) { }
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { }
     }
 
     // Plays for `duration` seconds of scaled time (forever when looping), from activation when playOnAwake.

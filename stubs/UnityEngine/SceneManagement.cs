@@ -1,13 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine.SceneManagement): the one scene the host builds.
+// Stand-in for the Unity engine (UnityEngine.SceneManagement): src/ only names it in `using`, and a
+// namespace exists for the compiler only with a type in it.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
-    public static class SceneManager
-    {
-        public static Scene GetActiveScene() => new Scene { name = "Main" };
-    }
+    public static class SceneManager { }
 }
