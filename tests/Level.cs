@@ -14,9 +14,8 @@ public static class Level
     public static void Load(Dictionary<string, string> lists, bool edit = false)
     {
         SceneBuilder.Build(edit);
+        // GenerateCell reads the lists left out as empty.
         var map = new MapConfig { mapName = "test" };
-        foreach (var f in typeof(MapConfig).GetFields())
-            if (f.FieldType == typeof(string) && f.GetValue(map) == null) f.SetValue(map, "");
         foreach (var kv in lists) typeof(MapConfig).GetField(kv.Key).SetValue(map, kv.Value);
         SceneBuilder.LoadMap(JsonUtility.ToJson(map));
         Engine.Run(30);

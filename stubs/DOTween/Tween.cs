@@ -138,7 +138,6 @@ namespace DG.Tweening
         // A callback placed on the timeline: a tween of no length whose completion is the call.
         class Callback : Tween
         {
-            internal Callback() { loops = 1; }
             internal override void Render(float pos) { }
         }
     }

@@ -245,7 +245,7 @@ namespace UnityEngine
             Send(mb, "OnDestroy");
         }
 
-        // ---- mouse: OnMouseEnter/Exit/Down/Drag/Up to the collider under the pointer ----
+        // ---- mouse: OnMouseEnter/Down/Up to the collider under the pointer (the messages scripts have) ----
         static void Mouse()
         {
             bool pressing = Input.GetMouseButtonDown(0) || Input.GetMouseButtonUp(0);
@@ -263,7 +263,6 @@ namespace UnityEngine
             var hit = best?.gameObject;
             if (hover != hit)
             {
-                if (hover) SendAll(hover, "OnMouseExit");
                 hover = hit;
                 if (hit) SendAll(hit, "OnMouseEnter");
             }
@@ -272,14 +271,11 @@ namespace UnityEngine
 
         static void MouseButtons(GameObject hit)
         {
-            if (hit) SendAll(hit, "OnMouseOver");
             if (Input.GetMouseButtonDown(0) && hit) { pressed = hit; SendAll(hit, "OnMouseDown"); }
-            else if (Input.GetMouseButton(0) && pressed) SendAll(pressed, "OnMouseDrag");
             if (Input.GetMouseButtonUp(0) && pressed)
             {
                 var p = pressed; pressed = null;
                 SendAll(p, "OnMouseUp");
-                if (p == hit) SendAll(p, "OnMouseUpAsButton");
             }
         }
 
