@@ -415,8 +415,7 @@ public class CharacterBehavior : MonoBehaviour, CanTakeDamage
 			EndDrop();
 			GlideStop();
 			_controller.SetForce(Vector2.zero);
-			if (LevelManager.Instance != null)
-				LevelManager.Instance.KillPlayer();
+			LevelManager.Instance.KillPlayer();
 			return;
 		}
 		StopCoroutine("Injure");

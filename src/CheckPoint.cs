@@ -10,7 +10,7 @@ public class CheckPoint : MonoBehaviour
 		// The player's own collider only: its DropHurt child carries no CharacterBehavior.
 		if (!collider.CompareTag(PublicDefinition.COLL_TAG_PLAYER) || collider.GetComponent<CharacterBehavior>() == null)
 			return;
-		if (LevelManager.Instance != null && LevelManager.Instance.CurrentCheckPoint != this)
+		if (LevelManager.Instance.CurrentCheckPoint != this)
 		{
 			LevelManager.Instance.CurrentCheckPoint = this;
 			AgentTools.DebugLogTime("checkpoint " + name);

@@ -20,7 +20,6 @@ public class UIOnline : MonoBehaviour
     /// The tab chosen last: 1 new, 2 recommended, 3 my maps, 0 none.
     /// </summary>
     public int Choose;
-    public List<MapAtrr> Shown = new List<MapAtrr>();
     // One list per tab type, index = type.
     private List<MapAtrr>[] lists;
 
@@ -46,8 +45,8 @@ public class UIOnline : MonoBehaviour
     public void SetChoose(int type)
     {
         Choose = type;
-        Shown = lists[type];
-        AgentTools.DebugLogTime("online maps " + type + ": " + string.Join(", ", Shown.Select(m => m.name)));
+        List<MapAtrr> shown = lists[type];
+        AgentTools.DebugLogTime("online maps " + type + ": " + string.Join(", ", shown.Select(m => m.name)));
         Transform list = transform.Find("List");
         if (list == null)
         {
@@ -56,10 +55,10 @@ public class UIOnline : MonoBehaviour
         for (int i = 0; i < list.childCount; i++)
         {
             Transform item = list.GetChild(i);
-            item.gameObject.SetActive(i < Shown.Count);
-            if (i < Shown.Count)
+            item.gameObject.SetActive(i < shown.Count);
+            if (i < shown.Count)
             {
-                item.GetComponent<Text>().text = Shown[i].name;
+                item.GetComponent<Text>().text = shown[i].name;
             }
         }
     }
