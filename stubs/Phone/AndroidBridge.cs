@@ -10,10 +10,8 @@ public static class AndroidBridge
     /// The calls received, in order, e.g. "getAvailMemory" or "rate".
     /// </summary>
     public static List<string> Calls = new List<string>();
-    /// <summary>
-    /// The free memory the phone reports, in MB.
-    /// </summary>
-    public static int AvailMemory = 512;
+    // The free memory the phone reports, in MB.
+    const int AvailMemory = 512;
 
     // Each scene starts with no calls recorded, like Handheld.Played.
     static AndroidBridge()
