@@ -111,7 +111,7 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 point, normal;
-        public float distance, fraction;
+        public float distance;
         public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -319,7 +319,6 @@ namespace UnityEngine
                 best = new RaycastHit2D
                 {
                     collider = col, point = origin + dir * tmin, normal = n, distance = tmin,
-                    fraction = float.IsInfinity(distance) ? tmin : tmin / distance,
                 };
             }
             return best;
