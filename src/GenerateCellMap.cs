@@ -39,9 +39,6 @@ public partial class GenerateCell
 
     IEnumerator LoadStages()
     {
-        // Like Unity's serializer, a missing list reads as empty, so every stage can split it.
-        foreach (var f in typeof(MapConfig).GetFields())
-            if (CurMapconfig != null && f.GetValue(CurMapconfig) == null) f.SetValue(CurMapconfig, "");
         loadednum = 0;
         hasBound = false;
         hideList = new List<List<string>>();

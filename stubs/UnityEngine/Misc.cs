@@ -177,6 +177,12 @@ namespace UnityEngine
                         if (ti.Kind != JsonTypeInfoKind.Object) return;
                         for (int i = ti.Properties.Count - 1; i >= 0; i--)
                             if (ti.Properties[i].AttributeProvider is PropertyInfo) ti.Properties.RemoveAt(i);
+                        // Like Unity's serializer, a string field missing from the text reads as empty.
+                        ti.OnDeserialized = o =>
+                        {
+                            foreach (var f in o.GetType().GetFields())
+                                if (f.FieldType == typeof(string) && f.GetValue(o) == null) f.SetValue(o, "");
+                        };
                     },
                 },
             },
