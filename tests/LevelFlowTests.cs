@@ -308,33 +308,25 @@ public class LevelFlowTests
     }
 
     [Fact]
-    public void OnlineTabsChooseTheListShown()
+    public void OnlineTabsShowTheServersLists()
     {
         var id = SystemInfo.deviceUniqueIdentifier;
         SystemInfo.deviceUniqueIdentifier = "device-a";
         try
         {
-            Engine.Reset();
-            var online = SceneBuilder.Obj("UIOnline", null, typeof(RectTransform), typeof(UIOnline));
-            var list = SceneBuilder.Obj("List", online.transform, typeof(RectTransform)).transform;
-            for (int i = 0; i < 3; i++) SceneBuilder.Obj("Map" + i, list, typeof(RectTransform), typeof(Text));
-            foreach (var tab in new[] { "NEW", "Recommend", "mymap" })
+            Level.Load(Level.Floor());
+            var online = GameObject.Find("UIOnline");
+            string[] Tap(string tab, bool on)
             {
-                var back = SceneBuilder.Obj("Background", SceneBuilder.Obj(tab, online.transform, typeof(RectTransform), typeof(OnlineToggle)).transform);
-                SceneBuilder.Obj("Image", back.transform, typeof(RectTransform), typeof(Image));
-                SceneBuilder.Obj("Text", back.transform, typeof(RectTransform), typeof(Text));
+                GameObject.Find(tab).GetComponent<Toggle>().onValueChanged.Invoke(on);
+                return online.transform.Find("List").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<Text>().text).ToArray();
             }
-            Engine.Step();
-            string[] Shown() => list.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<Text>().text).ToArray();
-
-            InputScript.Tap("NEW", "ToggleValueChanged", "true");
-            Assert.Equal(new[] { "Lava Steps", "Spider Cave" }, Shown());
-            InputScript.Tap("Recommend", "ToggleValueChanged", "false"); // a tab turning off does nothing
-            Assert.Equal(1, online.GetComponent<UIOnline>().Choose);
-            InputScript.Tap("Recommend", "ToggleValueChanged", "true"); // most favourites, then downloads
-            Assert.Equal(new[] { "Gravity Maze", "Waterfall Run", "Spider Cave" }, Shown());
-            InputScript.Tap("mymap", "ToggleValueChanged", "true");
-            Assert.Equal(new[] { "Lava Steps", "Gravity Maze" }, Shown());
+            Assert.Equal(new[] { "Lava Steps", "Spider Cave" }, Tap("NEW", true));
+            Assert.Equal(new[] { "Lava Steps", "Spider Cave" }, Tap("Recommend", false)); // a tab turning off does nothing
+            Assert.Equal(new[] { "Gravity Maze", "Waterfall Run", "Spider Cave" }, Tap("Recommend", true));
+            Assert.Equal(new[] { "Lava Steps", "Gravity Maze" }, Tap("mymap", true));
+            online.GetComponent<UIOnline>().SetChoose(0); // a tab of another name
+            Assert.Empty(Tap("NEW", false));
         }
         finally { SystemInfo.deviceUniqueIdentifier = id; }
     }
