@@ -323,7 +323,7 @@ public class LevelFlowTests
             }
             Assert.Equal(new[] { "Lava Steps", "Spider Cave" }, Tap("NEW", true));
             Assert.Equal(new[] { "Lava Steps", "Spider Cave" }, Tap("Recommend", false)); // a tab turning off does nothing
-            Assert.Equal(new[] { "Gravity Maze", "Waterfall Run", "Spider Cave" }, Tap("Recommend", true));
+            Assert.Equal(new[] { "Waterfall Run", "Spider Cave", "Gravity Maze" }, Tap("Recommend", true));
             Assert.Equal(new[] { "Lava Steps", "Gravity Maze" }, Tap("mymap", true));
             online.GetComponent<UIOnline>().SetChoose(0); // a tab of another name
             Assert.Empty(Tap("NEW", false));
