@@ -145,18 +145,38 @@ public class HazardTests
     }
 
     [Theory]
-    [InlineData("guaiwu5", 0f, true)]  // CastProjectile: thrown on an arc
-    [InlineData("jiguang", 90f, true)] // LaserProjectile: a beam to the left
-    [InlineData("guaiwu5", 0f, false)] // players outside its CollisionMask: it flies through
-    public void Shots_LaunchedAtThePandaKillItWhenAimedAtPlayers(string slot, float angle, bool aimed)
+    [InlineData("huopaoPos", "shooter=-3=1=180=")] // a cannon turned to fire right, at the panda
+    [InlineData("guaiwu5Pos", "shooter=3.5=1=0=")] // a thrower: its shot falls on the panda
+    [InlineData("jiguangPos", "shooter=4=1=90=")]   // a laser turned 90: a beam to the left
+    public void Shots_FromTheMapFireOnceTheLevelRunsKillThePandaAndAreGoneAfterTheDeath(string list, string record)
     {
-        var p = Level.Play(Level.Floor());
-        var shot = Object.Instantiate(SceneBuilder.SlotPrefab(slot), new Vector3(4, 1, 0), Quaternion.Euler(0, 0, angle)).GetComponent<Projectile>();
-        shot.CollisionMask = aimed ? 1 << 9 : 0; // as a launcher aims it at the players, or not
-        if (shot is CastProjectile cast) { cast.Direction = Vector2.left; cast.Speed = 3f; cast.TimeToLive = 3f; cast.Damage = 10; }
-        for (int i = 0; i < 60 && !p.BehaviorState.IsDead; i++) Engine.Step();
-        Assert.Equal(aimed, p.BehaviorState.IsDead);
-        Assert.Equal(slot == "jiguang" || !aimed, shot != null); // the beam stays, a thrown shot that hits is gone
+        Level.Load(Level.Floor((list, record)));
+        Engine.Run(60);
+        Assert.Empty(Shots());
+        InputScript.Tap("Go", "OnGoCallback");
+        Engine.Run(2);
+        Assert.All(Shots(), s => Assert.Equal(GameObject.Find("shooter"), s.Owner));
+        Assert.Equal(list == "jiguangPos", !Shots().Any());
+        for (int i = 0; i < 150 && !Panda.BehaviorState.IsDead; i++) Engine.Step();
+        Assert.True(Panda.BehaviorState.IsDead);
+        Engine.Run(1);
+        Assert.Empty(Shots());
+    }
+
+    static Projectile[] Shots() => Object.FindObjectsOfType<Projectile>().Where(s => !(s is LaserProjectile)).ToArray();
+
+    [Fact]
+    public void Cannonball_StompedGoesBackToItsCannonWhichFiresItAgain()
+    {
+        Level.Play(Level.Floor(("huopaoPos", "cannon=8=1=0=")));
+        var ball = Object.FindObjectOfType<Cannonball>();
+        for (int i = 0; i < 100 && ball.transform.position.x > 3f; i++) Engine.Step();
+        Press("Jump", 10);
+        for (int i = 0; i < 40 && ball.gameObject.activeSelf; i++) Engine.Step();
+        Assert.False(ball.gameObject.activeSelf);
+        Assert.False(Panda.BehaviorState.IsDead);
+        for (int i = 0; i < 150 && !ball.gameObject.activeSelf; i++) Engine.Step();
+        Assert.True(ball.gameObject.activeSelf && ball.transform.position.x > 7.5f); // fired again
     }
 
     [Fact]

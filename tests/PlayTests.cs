@@ -175,7 +175,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Enemies_AStompKillsTheWalkerTheThiefTakesThePointsACannonballHurts()
+    public void Enemies_AStompKillsTheWalkerTheThiefTakesThePoints()
     {
         var p = Level.Play(Level.Floor(("monsterPos", "walker=7=1="), ("xiaotouPos", "thief=19=1=")));
         var walker = GameObject.Find("walker");
@@ -190,12 +190,6 @@ public class PlayTests
         Assert.True(thief == null);
         Assert.Equal(0, LM.Points);
         Assert.False(p.BehaviorState.IsDead);
-
-        var ball = Object.Instantiate(SceneBuilder.SlotPrefab("huopao"), new Vector3(5, 1, 0), Quaternion.identity).GetComponent<Cannonball>();
-        ball.Speed = 5f;
-        for (int i = 0; i < 120 && ball.gameObject.activeSelf; i++) Engine.Step();
-        Assert.Equal(ELevelState.E_LEVEL_S_FAILED, LM.LevelState);
-        Assert.True(p.BehaviorState.IsDead);
     }
 
     [Fact]
