@@ -6,13 +6,15 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 // Plays an input script: one command per line, '#' starts a comment; a command at frame F acts
 // once F frames have run (Engine.Step), before the next one:
 //   F key down|up KeyCode
 //   F mouse down|move|up x y        (a world point)
-//   F ui objectName Method [arg]    (a tap: the public method of a component on the object or a parent)
+//   F ui objectName Method [arg]    (a tap: the public method of a component on the object or a parent,
+//                                    the one whose parameter the argument fits; "onClick" runs a Button's)
 //   F focus true|false
 //   F end                           (without it the run stops 60 frames after the last command)
 public static class InputScript
@@ -58,7 +60,7 @@ public static class InputScript
         }
     }
 
-    /// <summary>Calls the public method on the named object (active first, else any in the scene) or its parents.</summary>
+    /// <summary>Calls the public method the argument fits (or a Button's onClick) on the named object (active first, else any in the scene) or its parents.</summary>
     public static object Tap(string objectName, string method, string arg = null)
     {
         var go = GameObject.Find(objectName) ?? Object.FindObjectsOfType<Transform>(true)
@@ -67,23 +69,27 @@ public static class InputScript
         for (var t = go.transform; t != null; t = t.parent)
             foreach (var c in t.GetComponents<MonoBehaviour>())
             {
-                var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
-                if (m == null) continue;
-                var ps = m.GetParameters();
-                return m.Invoke(c, ps.Length == 0 ? null : new[] { Arg(ps[0].ParameterType, arg) });
+                if (method == "onClick" && c is Button button) { button.onClick.Invoke(); return null; }
+                foreach (var m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(x => x.Name == method))
+                {
+                    var ps = m.GetParameters();
+                    if (ps.Length == 0 && arg == null) return m.Invoke(c, null);
+                    if (ps.Length == 1 && Arg(ps[0].ParameterType, arg) is object value) return m.Invoke(c, new[] { value });
+                }
             }
-        throw new ArgumentException(objectName + " has no method " + method);
+        throw new ArgumentException(objectName + " has no method " + method + (arg == null ? "" : " taking " + arg));
     }
 
+    // The argument as the parameter's type, or null where it does not fit.
     static object Arg(Type type, string arg)
     {
         if (typeof(BaseEventData).IsAssignableFrom(type))
             return new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+        if (arg == null) return null;
         if (type == typeof(string)) return arg;
-        if (type == typeof(bool)) return bool.Parse(arg);
-        if (type == typeof(int)) return int.Parse(arg);
-        if (type == typeof(float)) return F(arg);
-        throw new ArgumentException("cannot pass " + type.Name);
+        if (type == typeof(bool) && bool.TryParse(arg, out var b)) return b;
+        if (type == typeof(int) && int.TryParse(arg, out var i)) return i;
+        if (type == typeof(float) && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var f)) return f;
+        return null;
     }
 }

@@ -65,7 +65,7 @@ public class LevelFlowTests
             Assert.Equal("See what the masks hide", eye.Find("Image/Text").GetComponent<Text>().text);
             Assert.Equal("100", GameObject.Find("TextMoney").GetComponent<Text>().text);
 
-            eye.Find("BtnBuyCoin").GetComponent<Button>().onClick.Invoke();
+            InputScript.Tap("BtnBuyCoin", "onClick");
             Assert.Equal("50", GameObject.Find("TextMoney").GetComponent<Text>().text);
             Assert.True(eye.Find("Owne").gameObject.activeSelf);
             Assert.Equal(0.5f, GameObject.Find("Hide").GetComponent<SpriteRenderer>().color.a);

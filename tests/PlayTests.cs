@@ -72,9 +72,8 @@ public class PlayTests
 
         // The slider at its left end is axis -1: the panda runs back.
         float x = p.transform.position.x;
-        var slider = Object.FindObjectOfType<InputAxisScrollbar>();
-        slider.value = 0.5f;
-        slider.value = 0f;
+        InputScript.Tap("AxisScrollbar", "set_value", "0.5");
+        InputScript.Tap("AxisScrollbar", "set_value", "0");
         Engine.Run(30);
         Assert.InRange(p.transform.position.x, x - 3f, x - 2f);
     }

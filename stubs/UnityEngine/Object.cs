@@ -110,7 +110,7 @@ namespace UnityEngine
         {
             if (type == typeof(RectTransform)) return transform as RectTransform ?? transform.ToRect();
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
+                if (!rc.m_Type0.IsAssignableFrom(type) && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             var c = AddRaw(type);
             if (c is MonoBehaviour mb) Engine.behaviours.Add(mb);
             if (Live) c.Activate();
