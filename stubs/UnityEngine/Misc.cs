@@ -116,10 +116,11 @@ namespace UnityEngine
 
     }
 
-    // In memory; Engine.Reset keeps them, DeleteAll clears them.
+    // In memory, or in the file the host names (Load), as Unity keeps them on disk; Engine.Reset keeps them, DeleteAll clears them.
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+        static string file;
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
@@ -127,7 +128,25 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => prefs[key] = value;
         public static void SetString(string key, string value) => prefs[key] = value;
         public static void DeleteAll() => prefs.Clear();
-        public static void Save() { }
+        // The file holds each key's value under its type: {"RateMyGame":{"int":1}}.
+        public static void Save()
+        {
+            if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(prefs.ToDictionary(p => p.Key,
+                p => new Dictionary<string, object> { [p.Value is int ? "int" : p.Value is float ? "float" : "string"] = p.Value })));
+        }
+
+        // Stand-in: the host names the file Save() writes and loads what it holds; null keeps the prefs in memory only.
+        public static void Load(string path)
+        {
+            file = path;
+            prefs.Clear();
+            if (path == null || !File.Exists(path)) return;
+            foreach (var p in JsonDocument.Parse(File.ReadAllText(path)).RootElement.EnumerateObject())
+            {
+                var v = p.Value.EnumerateObject().Single();
+                prefs[p.Name] = v.Name == "int" ? v.Value.GetInt32() : v.Name == "float" ? v.Value.GetSingle() : v.Value.GetString();
+            }
+        }
     }
 
     public static class Debug
