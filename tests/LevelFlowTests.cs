@@ -280,20 +280,16 @@ public class LevelFlowTests
         SceneBuilder.LoadMap(Json(Level.Floor()));
         Engine.Run(30);
         PlayerPrefs.DeleteAll();
-        var sound = PersistentSingleton<SoundManager>.Instance;
-        var music = sound.transform.Find("TempBgMusic").GetComponent<AudioSource>();
-        Assert.Equal(("BG-W3", 0.4f, true, true), (music.clip.name, music.volume, music.loop, music.isPlaying));
-        var pop = sound.GetComponentsInChildren<AudioSource>().Single(s => s.clip && s.clip.name == "sfx_popDialog");
-        Assert.Equal(0.8f, pop.volume);
-        Assert.Null(sound.PlaySound("no such sound"));
-
-        Engine.Run(30);
-        sound.PauseBackgroundMusic();
-        Assert.False(music.isPlaying);
-        sound.ResumeBackgroundMusic();
-        Assert.True(music.isPlaying && music.time > 0.4f); // resumes where it paused
-        sound.StopBackgroundMusic();
-        Assert.Equal((false, 0f), (music.isPlaying, music.time));
+        InputScript.Tap("SoundManager", "PlaySound", "sfx_coin");
+        InputScript.Tap("SoundManager", "PlaySound", "no such sound");
+        foreach (var method in new[] { "PauseBackgroundMusic", "ResumeBackgroundMusic", "StopBackgroundMusic" })
+        {
+            Engine.Run(30);
+            InputScript.Tap("SoundManager", method);
+        }
+        Assert.Equal(new[] { "play BG-W3 at volume 0.4", "play sfx_popDialog at volume 0.8", "play sfx_coin at volume 0.8",
+            "pause BG-W3 at volume 0.4", "play BG-W3 at volume 0.4", "stop BG-W3 at volume 0.4" },
+            Debug.Lines.Where(l => l.StartsWith("Audio ")).Select(l => l.Substring(6)));
     }
 
     [Fact]

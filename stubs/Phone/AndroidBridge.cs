@@ -1,5 +1,8 @@
 // It stands in for the Android side of the bridge (the phone's Java plugin), which is not rebuilt.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 /// <summary>
 /// Records every call made through MessageRecver and answers the ones that return a value.
@@ -10,8 +13,10 @@ public static class AndroidBridge
     /// The calls received, in order, e.g. "getAvailMemory" or "rate".
     /// </summary>
     public static List<string> Calls = new List<string>();
-    // The free memory the phone reports, in MB.
-    const int AvailMemory = 512;
+
+    // The free memory the phone reports, in MB: here this machine's (MemAvailable in Linux's /proc/meminfo, in kB).
+    static long AvailMemory() =>
+        long.Parse(File.ReadLines("/proc/meminfo").First(l => l.StartsWith("MemAvailable:")).Split(' ', StringSplitOptions.RemoveEmptyEntries)[1]) / 1024;
 
     // Each scene starts with no calls recorded, like Handheld.Played.
     static AndroidBridge()
@@ -22,6 +27,6 @@ public static class AndroidBridge
     public static string CallStatic(string method)
     {
         Calls.Add(method);
-        return method == "getAvailMemory" ? AvailMemory.ToString() : string.Empty;
+        return method == "getAvailMemory" ? AvailMemory().ToString() : string.Empty;
     }
 }

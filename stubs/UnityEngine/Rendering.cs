@@ -184,9 +184,11 @@ namespace UnityEngine
             set { if (isPlaying) startedAt = Time.realtime - value; else pausedAt = value; }
         }
 
-        public void Play() { startedAt = Time.realtime - pausedAt; pausedAt = 0; }
-        public void Pause() { if (isPlaying) { pausedAt = time; startedAt = double.NaN; } }
-        public void Stop() { startedAt = double.NaN; pausedAt = 0; }
+        public void Play() { startedAt = Time.realtime - pausedAt; pausedAt = 0; Log("play"); }
+        public void Pause() { if (isPlaying) { pausedAt = time; startedAt = double.NaN; Log("pause"); } }
+        public void Stop() { startedAt = double.NaN; pausedAt = 0; Log("stop"); }
+        // Sound is a device: the stand-in only logs what it plays, pauses and stops.
+        void Log(string what) { if (clip != null) Debug.Log("Audio " + what + " " + clip.name + " at volume " + volume.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         internal override void Activate() { if (playOnAwake && clip != null) Play(); }
     }
 }
