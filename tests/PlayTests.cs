@@ -124,8 +124,8 @@ public class PlayTests
     [Fact]
     public void Blocks_PushBlockRisesBeltCarriesPubuDropsAndComesBackCrossClosesBehindPulleyTips()
     {
-        var p = Level.Play(Gaps(new[] { 6 }, ("pushPos", "pb=3=2.6="), ("lvdaiPos", "belt=6=0="),
-            ("pubuPos", "fall=10=1="), ("crossPos", "oneway=13=1="), ("hualunPos", "hl=17=2=")));
+        var p = Level.Play(Gaps(new[] { 6, 16, 17, 18 }, ("pushPos", "pb=3=2.6="), ("lvdaiPos", "belt=6=0="),
+            ("pubuPos", "fall=10=1="), ("crossPos", "oneway=13=1="), ("hualunPos", "hl=17=3.75=")));
         RunTo(2.9f);
         Press("Jump", 10);
         Engine.Run(40);
@@ -144,11 +144,10 @@ public class PlayTests
         Assert.True(fall.activeSelf);
         Assert.Equal(new Vector3(10, 1, 0), fall.transform.position);
 
-        Put(16, 2.6f); // on the pulley's left board: that side goes down, the other up
+        Put(16, 1f); // on the pulley's left board, hanging at the floor's height: that side goes down, the other up
         Engine.Run(30);
-        var l = GameObject.Find("hl").transform.Find("l");
-        Assert.True(l.localScale.x > 3.75f);
-        Assert.Equal(7.5f - l.localScale.x, l.parent.Find("r").localScale.x, 3);
+        float l = GameObject.Find("lban").transform.position.y, r = GameObject.Find("rban").transform.position.y;
+        Assert.True(l < -0.2f && r > 0.2f && Mathf.Abs(p.transform.position.y - l - 0.95f) < 0.1f); // the panda rides it down
     }
 
     [Fact]

@@ -235,7 +235,19 @@ namespace UnityEngine
             set => lr = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls);
+        // Along the object's own axes, as Unity's: a turned child takes the parent's scale of the
+        // axis it lies along (turned 90 degrees, its x stretches with the parent's y).
+        public Vector3 lossyScale
+        {
+            get
+            {
+                if (_parent == null) return ls;
+                Vector3 ps = _parent.lossyScale;
+                if (lr.w == 1f) return Vector3.Scale(ps, ls);
+                float Along(Vector3 axis) { var a = lr * axis; return a.x * a.x * ps.x + a.y * a.y * ps.y + a.z * a.z * ps.z; }
+                return new Vector3(ls.x * Along(Vector3.right), ls.y * Along(Vector3.up), ls.z * Along(Vector3.forward));
+            }
+        }
         public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
