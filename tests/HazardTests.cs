@@ -24,6 +24,8 @@ public class HazardTests
         var v = Panda.GetComponent<Rigidbody2D>().velocity;
         Assert.Equal(sx, Math.Sign((int)(v.x / 5)));
         Assert.Equal(sy, Math.Sign((int)(v.y / 10)));
+        Engine.Run(30);
+        Assert.NotNull(GameObject.Find("pad")); // it stays after its bounce animation
     }
 
     [Fact]
@@ -142,6 +144,8 @@ public class HazardTests
         Assert.Equal(3, p.Health); // the bite comes 2 s after the touch
         Engine.Run(40);
         Assert.Equal(2, p.Health);
+        Engine.Run(210); // it bites again, and stays after its bites
+        Assert.Equal((1, true), (p.Health, GameObject.Find("fish") != null));
     }
 
     [Theory]

@@ -210,6 +210,6 @@ public class PlayTests
         Assert.Equal(5f, p.transform.position.x, 1);
         Assert.Equal(3, p.Health);
         Assert.Equal(2.6f, pb.transform.position.y, 3);
-        Assert.True(thief.activeSelf);
+        Assert.True(thief && thief.activeSelf);
     }
 }
