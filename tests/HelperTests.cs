@@ -55,17 +55,13 @@ public class HelperTests
     [Fact]
     public void EffectsAndHelpersPlayInALevel()
     {
-        var player = Level.Play(Level.Floor());
-        var puffPrefab = SceneBuilder.Prefab("Puff", typeof(SpriteRenderer), typeof(SpriteAnim));
-        puffPrefab.GetComponent<SpriteAnim>().autoStart = true;
-        var puff = Object.Instantiate(puffPrefab);
+        var player = Level.Play(Level.Floor(("maskPos", "ghost=2=2="), ("bgPos", "sky=-7=3=")));
         var star = Object.Instantiate(SceneBuilder.Prefab("Star", typeof(RectTransform), typeof(Image), typeof(ImageAnim)), SceneBuilder.Canvas).GetComponent<ImageAnim>();
         var fish = At("Fish", 10, 2, typeof(FishJump));
         var saw = At("Saw", 5, 3, typeof(RotateSelf));
         var shard = At("Shard", 6, 3, typeof(Fracture));
-        var smoke = At("Smoke", 7, 3, typeof(ParticleSystem), typeof(AutoDestroyParticleSystem));
-        var ghost = At("Ghost", 2, 2, typeof(SpriteRenderer), typeof(HideLogic));
-        At("Memory", 0, 0, typeof(GetMemoryClass));
+        var smoke = PersistentSingleton<GameManager>.Instance.PlayEffect(1, new Vector3(7, 3, 0), Quaternion.identity);
+        var bg = GameObject.Find("sky").transform;
         var video = At("Video", player.transform.position.x, 1, typeof(BoxCollider2D), typeof(PlayVideo));
         video.GetComponent<BoxCollider2D>().isTrigger = true;
         Engine.Step();
@@ -75,7 +71,6 @@ public class HelperTests
         Assert.Contains("[" + Time.frameCount + "]hi", string.Join("\n", Debug.Lines));
 
         Engine.Run(90);
-        Assert.False(puff);                                     // a Once animation ends destroyed
         Assert.True(played);
         star.Goto(99);
         Assert.Same(star.m_sprites[7], star.image.sprite);
@@ -83,7 +78,9 @@ public class HelperTests
         Assert.InRange(saw.transform.eulerAngles.z, 100f, 115f); // 72 degrees a second
         Assert.False(shard);
         Assert.False(smoke);
-        Assert.Equal(0f, ghost.GetComponent<SpriteRenderer>().color.a);
+        Assert.Equal(0f, GameObject.Find("ghost").GetComponent<SpriteRenderer>().color.a); // the mask clears near the panda
+        Assert.Equal(-2.6f, bg.GetChild(1).localPosition.x - 23, 1);                      // the background drifts left
+        Assert.False(bg.GetChild(0).GetComponent<SpriteRenderer>().enabled);                // and its part off view is hidden
         Assert.Equal(new[] { "test.mp4" }, Handheld.Played);
         Assert.False(video);
         Engine.Run(95);
@@ -98,9 +95,9 @@ public class HelperTests
     public void ParallaxChildrenWrapByTwiceTheWidth(float speed, float x, float expected)
     {
         SceneBuilder.Build();
-        var bg = At("bg", 0, 0, typeof(ParallaxElementAutoMove));
-        bg.GetComponent<ParallaxElementAutoMove>().HorizontalSpeed = speed;
-        var cloud = SceneBuilder.Obj("cloud", bg.transform).transform;
+        var bg = Object.Instantiate(SceneBuilder.SlotPrefab("bg")).GetComponent<ParallaxElementAutoMove>();
+        bg.HorizontalSpeed = speed;
+        var cloud = bg.transform.GetChild(0);
         cloud.localPosition = new Vector3(x, 1, 0);
         Engine.Step();
         Assert.Equal(expected, cloud.localPosition.x, 3);

@@ -215,7 +215,7 @@ public class LevelFlowTests
     {
         Level.Play(Level.Floor());
         var fader = GUIManager.Instance.Fader;
-        Assert.False(fader.gameObject.activeSelf);
+        Assert.Equal((false, 0f, 0f), (fader.gameObject.activeSelf, fader.color.r, fader.color.a)); // transparent black
         InputScript.Tap("Left", "SetAxisNegativeState", "Horizontal"); // off the floor's left end
         for (int i = 0; i < 120 && Lm.LevelState == ELevelState.E_LEVEL_S_RUNING; i++) Engine.Step();
         Assert.Equal(ELevelState.E_LEVEL_S_FAILED, Lm.LevelState);

@@ -95,7 +95,7 @@ public class PlayTests
         Engine.Run(20);
         Press("Fire");
         Engine.Run(40);
-        if (list == "cubefPos") Assert.False(t.activeSelf);
+        if (list == "cubefPos") Assert.True(!t.activeSelf && Object.FindObjectsOfType<AudioSource>().Any(a => a.clip && a.clip.name == "sfx_crush"));
         else if (list == "fanzhuanbanPos") Assert.False(t.GetComponent<Collider2D>().enabled);
         else Assert.Equal(8, Find("c").layer);
     }
