@@ -29,6 +29,8 @@ public partial class GenerateCell
     {
         CurMapconfig = JsonUtility.FromJson<MapConfig>(json);
         npcMapName = CurMapconfig.mapName;
+        // The world picks the music; a map without one plays world 0's.
+        int.TryParse(CurMapconfig.worldIndex, out LevelManager.Instance.CurSceneSkinID);
         StartCoroutine(LoadStages());
     }
 
@@ -87,11 +89,12 @@ public partial class GenerateCell
 
     /// <summary>
     /// Places one list from prefabs[index] under parents[index]: records name=x=y, or
-    /// name=x=y=angle (a Z rotation in degrees) when turned.
+    /// name=x=y=angle (a Z rotation in degrees) when turned, or name=x=y=role (the RoleType a
+    /// SkillObject gives) for a role.
     /// </summary>
-    void PlaceList(string list, int index, bool turned = false)
+    void PlaceList(string list, int index, bool turned = false, bool role = false)
     {
-        int n = turned ? 4 : 3;
+        int n = turned || role ? 4 : 3;
         string[] a = list.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i + n - 1 < a.Length; i = i + n)
         {
@@ -102,19 +105,23 @@ public partial class GenerateCell
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
             if (turned) b.transform.rotation = Quaternion.Euler(0, 0, float.Parse(a[i + 3]));
+            if (role) b.GetComponent<SkillObject>().AnimatorControllerIndex = int.Parse(a[i + 3]);
             b.name = a[i];
             b.transform.SetParent(parents[index]);
         }
     }
 
-    // Slots 38 through 47.
+    // Slots 38 through 47; kaiguan5 (the skill object) carries its role.
     IEnumerator ShowMap5()
     {
         if (CurMapconfig == null) yield break;
         var c = CurMapconfig;
         int index = 38;
         foreach (var list in new[] { c.routePos, c.kaiguan5Pos, c.linemovePos, c.movingplatfPos, c.bgPos, c.maskPos, c.spiderPos, c.horiLinePos, c.dir1Pos, c.dir2Pos })
-            PlaceList(list, index++);
+        {
+            PlaceList(list, index, false, index == 39);
+            index++;
+        }
         loadednum++;
         yield return null;
     }

@@ -22,7 +22,6 @@ public class UIGameView : AnimateView
     /// </summary>
     public void PauseForMiniMap(bool pause)
     {
-        PersistentSingleton<GameManager>.Instance.Paused = pause;
         LevelManager.Instance.SetLevelState(pause ? ELevelState.E_LEVEL_S_PAUSE : ELevelState.E_LEVEL_S_RUNING);
         if (pause)
         {

@@ -157,21 +157,29 @@ public class LevelFlowTests
     }
 
     [Fact]
-    public void TheMinimapPausesTheLevelAndItsSpaceResumesIt()
+    public void TheMinimapPausesTheLevelHoldsThePandaAndItsSpaceResumesIt()
     {
-        Level.Play(Level.Floor(("endPos", "end=19=1=")));
+        var p = Level.Play(Level.Floor(("endPos", "end=19=1=")));
+        InputScript.Tap("Right", "SetAxisPositiveState", "Horizontal");
+        Engine.Run(5);
         InputScript.Tap("MiniMap", "OnMiniMapClick");
         InputScript.Tap("MiniMap", "OnMiniMapClick"); // paused: no second map
         Assert.Equal(ELevelState.E_LEVEL_S_PAUSE, Lm.LevelState);
-        Assert.True(PersistentSingleton<GameManager>.Instance.Paused && Lm.showMaster);
+        Assert.True(Lm.showMaster);
         var map = UnityEngine.Object.FindObjectOfType<UIMiniMapView>();
         Assert.Equal(600f * 20 / 22 - 300, map.Finish.localPosition.x, 2); // limits -1..21
         Assert.True(map.player.localPosition.x < -200);
+        Engine.Run(5);
+        float x = p.transform.position.x;
+        Engine.Run(60); // Right still held: the panda stands under the map
+        Assert.Equal(x, p.transform.position.x, 2);
 
         InputScript.Tap("Space", "ClickSpace");
         Assert.Equal(ELevelState.E_LEVEL_S_RUNING, Lm.LevelState);
-        Assert.False(PersistentSingleton<GameManager>.Instance.Paused || Lm.showMaster);
+        Assert.False(Lm.showMaster);
         Assert.Null(Screens.PeekOrNull());
+        Engine.Run(20);
+        Assert.True(p.transform.position.x > x + 1);
     }
 
     [Fact]
@@ -276,8 +284,7 @@ public class LevelFlowTests
         PlayerPrefs.SetFloat("SoundVolume", 0.8f);
         PlayerPrefs.SetFloat("MusicVolume", 0.4f);
         SceneBuilder.Build();
-        Lm.CurSceneSkinID = 3;
-        SceneBuilder.LoadMap(Json(Level.Floor()));
+        SceneBuilder.LoadMap(Json(Level.Floor(("worldIndex", "3"))));
         Engine.Run(30);
         PlayerPrefs.DeleteAll();
         InputScript.Tap("SoundManager", "PlaySound", "sfx_coin");

@@ -84,9 +84,8 @@ public class PlayTests
     [InlineData("kaiguan2Pos", "t=8=0=c#gold#8#4=")] // opens: its coin turns into a block
     public void RoleSkill_TheSkillObjectMakesADropperWhoseFireSetsOffTheBlockBelow(string list, string record)
     {
-        Level.Play(Gaps(new[] { 8 }, ("kaiguan5Pos", "skill=3=1="), (list, record)));
+        Level.Play(Gaps(new[] { 8 }, ("kaiguan5Pos", "skill=3=1=4="), (list, record))); // role 4: drop
         var skill = GameObject.Find("skill");
-        skill.GetComponent<SkillObject>().AnimatorControllerIndex = (int)RoleType.E_ROLE_DROP;
         var t = GameObject.Find("t");
         RunTo(7.9f);
         Assert.Equal(RoleType.E_ROLE_DROP, PersistentSingleton<GameManager>.Instance.CurrentPlayerIndex);
