@@ -4,6 +4,7 @@ public class DangerFish : MonoBehaviour {
 
 	SpriteAnim anim;
 	CharacterBehavior player;
+	bool touched;
 	// Use this for initialization
 	void Start () {
 		anim=transform.GetComponent<SpriteAnim>();
@@ -16,6 +17,7 @@ public class DangerFish : MonoBehaviour {
 			// Bite starts half a second after contact and is cancelled if the player leaves first.
 			Invoke("BitePlayer",0.5f);
 			player=collider.collider.GetComponent<CharacterBehavior>();
+			touched=true;
 
 		}
 	}
@@ -26,6 +28,7 @@ public class DangerFish : MonoBehaviour {
 		{
 			// Only a pending bite is cancelled. A bite already playing still reaches BackCover.
 			CancelInvoke("BitePlayer");
+			touched=false;
 			
 		}
 	}
@@ -59,6 +62,7 @@ public class DangerFish : MonoBehaviour {
 		
 		// While in contact the cycle repeats: 2 s idle, 0.5 s wait after the bite starts, 1.5 s to
 		// damage.
-		Invoke("BitePlayer",2);
+		if(touched)
+			Invoke("BitePlayer",2);
 	}
 }

@@ -29,6 +29,8 @@ public class Kaiguan1 : MonoBehaviour
 					// The start positions are saved at the same index as the children, so
 					// RecoverState can put boxes back where they began.
 					posList.Add (children[j].position);
+					// Hidden until the switch is touched, except while editing.
+					children[j].gameObject.SetActive(PersistentSingleton<GameManager>.Instance.OpenEditUI);
                     j++;
                 }
             }

@@ -165,6 +165,11 @@ public class TimeBlock : MonoBehaviour, IPlayerRespawnListener {
             _bStartTime = false;
             _bStartCDTime = false;
             this.gameObject.SetActive(true);
+            for (int i = 0; i < _boxCollider2d.Length; ++i)
+            {
+                _boxCollider2d[i].enabled = true;
+            }
+            _blockSprite.enabled = true;
         }
        
     }

@@ -40,7 +40,7 @@ public class UIStarEffect : AnimateView
 		lightStar = ((UIStarEffectContext)context).starObj;
 		starPosition = ((UIStarEffectContext)context).starPos;
 		valid = true;
-		StartCoroutine(ShowAni());
+		StartCoroutine(ShowAni(context, lightStar, starPosition));
 		return 0f;
 	}
 	public override float OnExit(BaseContext context)
@@ -51,9 +51,10 @@ public class UIStarEffect : AnimateView
 	}
 
 	/// <summary>
-	/// Timeline: 1.5s pause, background dims, burst at 1.9s, flight starts at 3.1s.
+	/// Timeline: 1.5s pause, background dims, burst at 1.9s, flight starts at 3.1s. Each flight keeps
+	/// its own star and slot, so a second star's enter does not take them over.
 	/// </summary>
-	private IEnumerator ShowAni()
+	private IEnumerator ShowAni(BaseContext context, Transform lightStar, Vector3 starPosition)
 	{
 		// Hidden until the flying star reaches its slot, so only one star is visible.
 		lightStar.gameObject.SetActive(false);
@@ -92,12 +93,12 @@ public class UIStarEffect : AnimateView
 		}).SetEase(Ease.Linear));
 		s.Insert(0.2f,star.transform.DOScale(1.05f, 0.2f));
 		// At 1s, just after the 0.95s flight, the lit star takes the flying star's local scale and
-		// position.
+		// its own slot (a later star's flight may be moving the flying star by then).
 		s.InsertCallback(1f, delegate
 		{
 			lightStar.gameObject.SetActive(true);
 			lightStar.localScale = new Vector3(star.rectTransform.localScale.x, star.rectTransform.localScale.y, -99f);
-			lightStar.localPosition = new Vector3(star.rectTransform.localPosition.x, star.rectTransform.localPosition.y, -99f);
+			lightStar.position = new Vector3(starPosition.x, starPosition.y, -99f);
 			Color endValue1 = star.color;
 			endValue1.a = 0f;
 			star.DOColor(endValue1, 0.6f).OnComplete(delegate
@@ -106,6 +107,10 @@ public class UIStarEffect : AnimateView
 				star.gameObject.SetActive(false);
 				effect.gameObject.SetActive(false);
 				valid = false;
+				// The last star's flight is done: the star views leave the stack (earlier flights ended first).
+				if (PersistentSingleton<ContextManager>.Instance.PeekOrNull() == context)
+					while (PersistentSingleton<ContextManager>.Instance.PeekOrNull() is UIStarEffectContext)
+						PersistentSingleton<ContextManager>.Instance.Pop();
 			});
 		});
 		s.InsertCallback(1.5f, delegate

@@ -82,9 +82,12 @@ public class HazardTests
         var p = Level.Play(Level.Floor(("hidePos", "bonus=4=4=1="), ("cubeePos", "elastic=6=4="), ("clockPos", "time=8=4="), ("pushPos", "push1=10=4=")));
         var blocks = new[] { "bonus", "elastic", "time", "push1" }.Select(GameObject.Find).ToArray();
         foreach (var b in blocks) b.transform.position += Vector3.up;
+        var time = (blocks[2].GetComponent<SpriteRenderer>(), blocks[2].GetComponent<Collider2D>());
+        time.Item1.enabled = time.Item2.enabled = false; // vanished, as the end of its shake leaves it
         if (failed) { LM.KillPlayer(); Engine.Run(15); }
         else LM.CurrentCheckPoint.SpawnPlayer(p);
         Assert.Equal(new[] { failed, failed, failed, true }, blocks.Select(b => b.transform.position.y == 4f));
+        Assert.Equal(failed, time.Item1.enabled && time.Item2.enabled);
     }
 
     [Theory]
@@ -135,17 +138,23 @@ public class HazardTests
         Assert.True(p.BehaviorState.IsDead);
     }
 
-    [Fact]
-    public void DangerFish_BitesThePandaThatStaysAgainstIt()
+    [Theory]
+    [InlineData(true)]  // stays against it: bitten again, and the fish stays after its bites
+    [InlineData(false)] // leaves while a bite plays: that bite lands, no other comes
+    public void DangerFish_BitesThePandaOnlyWhileItTouchesIt(bool stays)
     {
         var p = Level.Play(Level.Floor(("eyuPos", "fish=3=1=")));
         InputScript.Tap("Right", "SetAxisPositiveState", "Horizontal");
-        Engine.Run(100);
-        Assert.Equal(3, p.Health); // the bite comes 2 s after the touch
+        Engine.Run(50); // the bite starts 0.5 s after the touch
+        if (!stays) InputScript.Tap("Left", "SetAxisNegativeState", "Horizontal");
+        Engine.Run(15);
+        if (!stays) InputScript.Tap("Left", "SetAxisNeutralState", "Horizontal");
+        Engine.Run(35);
+        Assert.Equal(3, p.Health); // the bite hurts 2 s after the touch
         Engine.Run(40);
         Assert.Equal(2, p.Health);
-        Engine.Run(210); // it bites again, and stays after its bites
-        Assert.Equal((1, true), (p.Health, GameObject.Find("fish") != null));
+        Engine.Run(stays ? 210 : 300);
+        Assert.Equal((stays ? 1 : 2, true), (p.Health, GameObject.Find("fish") != null));
     }
 
     [Theory]

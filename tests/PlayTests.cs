@@ -100,17 +100,17 @@ public class PlayTests
     }
 
     [Fact]
-    public void Collect_CoinsStarStimpackSwitchAndTheBonusBlocksCoinsFromBelow()
+    public void Collect_CoinsStarsStimpackSwitchAndTheBonusBlocksCoinsFromBelow()
     {
-        var p = Level.Play(Level.Floor(("goldPos", "coin=3=1=coin=4=1="), ("bazzPos", "1=6=1="), ("bloodPos", "blood=7=1="),
+        var p = Level.Play(Level.Floor(("goldPos", "coin=3=1=coin=4=1="), ("bazzPos", "1=6=1=2=6.5=1="), ("bloodPos", "blood=7=1="),
             ("hidePos", "box=10=2.6=2="), ("kaiguan1Pos", "switch=8=1=k#8#4=")));
         p.Health = 1;
-        Find("k").SetActive(false);
+        Assert.False(Find("k").activeSelf); // hidden until the switch is touched
         RunTo(9.9f);
         Assert.True(Find("k").activeSelf); // the switch shows its block
         Engine.Run(30);
         Assert.Equal(2, LM.Points);
-        Assert.Equal(1, LM.StarCount);
+        Assert.Equal(2, LM.StarCount);
         Assert.IsType<UIStarEffectContext>(PersistentSingleton<ContextManager>.Instance.PeekOrNull());
         Assert.Equal(2, p.Health);
         Press("Jump", 10);
@@ -118,6 +118,10 @@ public class PlayTests
         Press("Jump", 10);
         Engine.Run(60);
         Assert.Equal(4, LM.Points);
+
+        Engine.Run(90); // both flights are done: each star is in its own slot, the view is gone
+        for (int i = 0; i < 2; i++) Assert.Equal((Vector2)LM.StarSlots[i].position, (Vector2)Find("" + (i + 1)).transform.position);
+        Assert.Null(PersistentSingleton<ContextManager>.Instance.PeekOrNull());
     }
 
     [Fact]
