@@ -46,13 +46,14 @@ public partial class GenerateCell : MonoBehaviour
             b.transform.SetParent(parents[index]);
 		
             // Adds n child copies of prefabs[2] at the parent's own position with their renderers
-            // turned off; n of 0 adds none.
+            // and colliders turned off; n of 0 adds none.
             for (int j = 0; j < n; j++)
             {
                 GameObject c = Instantiate(prefabs[2]);
                 c.transform.position = new Vector3(x, y, 0);
                 c.transform.SetParent(b.transform);
                 c.GetComponent<SpriteRenderer>().enabled = false;
+                c.GetComponent<CircleCollider2D>().enabled = false;
             }
             // The sprite is changed only when children exist, so a record with n of 0 keeps the
             // prefab's default sprite.

@@ -13,7 +13,6 @@ public partial class GenerateCell
     public int curGroundIndex;
 
     Transform coinHide, tankExt;
-    Vector3? lastRoute;
 
     public void AddToggleSetOn()
     {
@@ -32,7 +31,8 @@ public partial class GenerateCell
         return coinHide != null && (t == coinHide || t.parent == coinHide);
     }
 
-    // Shows the hidden coins of a Hide block in a column above it, one unit apart.
+    // Shows the hidden coins of a Hide block in a column above it, one unit apart; a shown coin can
+    // be pressed, a hidden one not (its collider goes with its renderer).
     public void CoinMove(Transform hide)
     {
         CancelCoinMove();
@@ -43,6 +43,7 @@ public partial class GenerateCell
             var r = c.GetComponent<SpriteRenderer>();
             if (r == null || c.name.StartsWith("hidecoin")) continue;
             r.enabled = true;
+            c.GetComponent<CircleCollider2D>().enabled = true;
             c.position = hide.position + Vector3.up * ++k;
         }
     }
@@ -56,6 +57,7 @@ public partial class GenerateCell
             var r = c.GetComponent<SpriteRenderer>();
             if (r == null || c.name.StartsWith("hidecoin")) continue;
             r.enabled = false;
+            c.GetComponent<CircleCollider2D>().enabled = false;
             c.position = coinHide.position;
         }
         coinHide = null;
@@ -83,15 +85,16 @@ public partial class GenerateCell
     }
 
     // The pointer drawing a route entered a Route cell: a line cell (slot 40) is laid on its grid
-    // point and kept in linemovePos, named LineMove<x>_<y> as Stretch looks line cells up.
+    // point and kept in linemovePos, named LineMove<x>_<y> as Stretch looks line cells up; a point
+    // that has its line cell already is not laid again.
     public void RouteLink(Vector3 position)
     {
         if (!editState || CurMapconfig == null) return;
         var p = new Vector3(Mathf.Round(position.x), Mathf.Round(position.y), 0);
-        if (p == lastRoute) return;
-        lastRoute = p;
+        var name = "LineMove" + p.x + "_" + p.y;
+        if (parents[40].Find(name)) return;
         var line = Instantiate(prefabs[40], p, Quaternion.identity);
-        line.name = "LineMove" + p.x + "_" + p.y;
+        line.name = name;
         line.transform.SetParent(parents[40]);
         CurMapconfig.linemovePos += line.name + "=" + p.x + "=" + p.y + "=";
     }
