@@ -17,66 +17,45 @@ public class EditorTests
             Invariant($"{f + hold} mouse up {tx} {ty}"), $"{f + hold + 2} end" });
     }
 
-    static GameObject Ui(string name, Transform parent, params System.Type[] comps) =>
-        SceneBuilder.Obj(name, parent, new[] { typeof(RectTransform), typeof(Image) }.Concat(comps).ToArray());
-
-    static GameObject Box(string name, Transform parent, Vector3 pos, params System.Type[] comps)
-    {
-        var go = SceneBuilder.Obj(name, parent, comps);
-        go.AddComponent<BoxCollider2D>();
-        go.transform.position = pos;
-        return go;
-    }
+    static void Run(params string[] lines) =>
+        InputScript.Run(lines.Select(l => Time.frameCount + int.Parse(l.Split(' ')[0]) + l.Substring(l.IndexOf(' '))).ToArray());
 
     [Fact]
-    public void EditingMovesRotatesStacksLinksAndBackEditReloads()
+    public void EditingMovesRotatesPlacesAndATestPlayGoesBackToEditing()
     {
-        Level.Load(Level.Floor(("msPos", "box=5=3=turn=-5=3="), ("routePos", "r=-3=-3=r=-2=-3=")), edit: true);
-        // The ground texture buttons (choosing one marks it and turns the add toggle on) and tiles.
-        var marks = new[] { "KaloA", "KaloB" }.Select(n => Ui("gou", Ui(n, SceneBuilder.Canvas, typeof(ButtonHandlerForKalo)).transform).transform).ToArray();
-        var pad = SceneBuilder.Obj("TexPad", null, typeof(TexPad)).GetComponent<TexPad>();
-        pad.upSps = Enumerable.Range(0, 4).Select(i => SceneBuilder.Blank("up" + i)).ToArray();
-        pad.dnSps = Enumerable.Range(0, 4).Select(i => SceneBuilder.Blank("dn" + i)).ToArray();
-        var tex = SceneBuilder.Obj("TexController", SceneBuilder.Canvas, typeof(RectTransform), typeof(TexController)).GetComponent<TexController>();
-        tex.background = Ui("bg", tex.transform).GetComponent<Image>();
-        tex.trans = Enumerable.Range(0, 4).Select(i => SceneBuilder.Obj("frame" + i, tex.transform).transform).ToArray();
-        tex.images = Enumerable.Range(0, 4).Select(i => Ui("tex" + i, tex.transform).GetComponent<Image>()).ToArray();
-        // A rotate handle above the second cell, and a coin palette whose coins take the ground texture.
-        var turn = GameObject.Find("turn");
-        Box("rotatefire", turn.transform, new Vector3(-5, 4, 0), typeof(ClickHelper));
-        var coin = SceneBuilder.Prefab("burlap", typeof(SpriteRenderer), typeof(CircleCollider2D));
-        var palette = new GameObject("coins").transform;
-        palette.position = new Vector3(0, 4, 0);
-        Box("creator", palette, new Vector3(0, 4, 0), typeof(SpriteRenderer), typeof(CoinCreator)).GetComponent<CoinCreator>().coin = coin;
-        Gene.curNewEditTex = marks[0];
-        Engine.Step();
-
-        InputScript.Tap("KaloB", "Choosed");
-        InputScript.Tap("TexController", "Clicked", "Tex3");
-        Press(5, 3, 6, 7.3f, 1.8f);     // drag the box: it snaps to the grid
-        Press(-5, 4);                    // rotate the other cell
-        Press(0, 4, 6, 3.4f, 2.6f);     // a coin from the palette, dropped and snapped
-        InputScript.Run(new[] { $"{Time.frameCount} mouse move -3 -3", $"{Time.frameCount + 2} mouse move -2 -3", $"{Time.frameCount + 4} end" });
+        Level.Load(Level.Floor(("msPos", "box=5=3="), ("floatupPos", "pad=15=3=0="), ("xiangziPos", "crate=3=3=")), edit: true);
+        InputScript.Tap("Tex3", "CodeInvoke"); // the button's onClick: TexController.Clicked, ButtonHandlerForKalo.Choosed
+        Press(5, 3, 6, 7.3f, 1.8f);       // drag the box: it snaps to the grid
+        Press(15.5f, 3.5f);               // the pad's rotatefire handle
+        Press(-3, 4, 6, 3.4f, 5.6f);      // a ground block from the palette, dropped and snapped
 
         Assert.Equal(new Vector3(7, 2, 0), GameObject.Find("box").transform.position);
-        Assert.Equal(90f, turn.transform.eulerAngles.z, 3);
-        var placed = palette.GetChild(1);
-        Assert.Equal(new Vector3(3, 3, 0), placed.position);
-        Assert.Same(pad.upSps[2], placed.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal(90f, GameObject.Find("pad").transform.eulerAngles.z, 3);
+        var placed = GameObject.Find("burlap(Clone)");
+        Assert.Equal(new Vector3(3, 6, 0), placed.transform.position);
+        Assert.Same(Object.FindObjectOfType<TexPad>().upSps[2], placed.GetComponent<SpriteRenderer>().sprite);
         Assert.NotNull(placed.GetComponent<DragHelper>());
-        Assert.Equal(new[] { Vector3.zero, Vector3.one }, marks.Select(m => m.localScale));
-        Assert.Equal(new[] { false, false, true, false }, tex.trans.Select(t => t.gameObject.activeSelf));
-        Assert.Equal("LineMove-3_-3=-3=-3=LineMove-2_-3=-2=-3=", Gene.CurMapconfig.linemovePos);
-        Assert.True(GameObject.Find("LineMove-2_-3"));
+        var buttons = Enumerable.Range(1, 4).Select(i => GameObject.Find("Tex" + i).transform).ToArray();
+        Assert.Equal(new[] { 0f, 0, 1, 0 }, buttons.Select(b => b.Find("gou").localScale.x));
+        Assert.Equal(new[] { false, false, true, false }, buttons.Select(b => b.Find("frame").gameObject.activeSelf));
 
-        // A test play, then back to editing: the map is placed again from the saved lists.
-        InputScript.Tap("Go", "OnGoCallback");
-        Engine.Run(10);
-        SceneBuilder.Obj("Tester", null, typeof(Rigidbody2D), typeof(Player)).GetComponent<Player>().BackEdit();
+        // The test play: the Player body at the start point walks (D) under the crate and jumps (W):
+        // its head makes the crate fly away; the touch button runs it on. BackEdit places the map again.
+        GameObject.Find("TestPlay").GetComponent<Button>().onClick.Invoke();
+        var body = GameObject.Find("Player").transform;
+        Run("0 key down D", "40 key up D", "45 key down W", "47 key up W", "80 end");
+        Assert.Equal(3f, body.position.x, 1);
+        Assert.False(GameObject.Find("crate"));
+        InputScript.Tap("Move", "OnPointerDown");
+        Engine.Run(20);
+        Assert.True(body.position.x > 3.5f);
+        InputScript.Tap("Player", "BackEdit");
         Engine.Run(10);
         Assert.Equal(ELevelState.E_LEVEL_S_EDIT, LevelManager.Instance.LevelState);
+        Assert.False(body.gameObject.activeSelf);
         Assert.Equal(new Vector3(5, 3, 0), GameObject.Find("box").transform.position);
-        Assert.Equal(0f, GameObject.Find("turn").transform.eulerAngles.z);
+        Assert.Equal(0f, GameObject.Find("pad").transform.eulerAngles.z);
+        Assert.True(GameObject.Find("crate"));
     }
 
     [Theory]
@@ -92,17 +71,15 @@ public class EditorTests
     }
 
     [Fact]
-    public void CoinCreatorUnderBallStacksOneUnitLowerAndIsFullPastSeven()
+    public void ThePalettesBallStacksCoinsOneUnitLowerAndIsFullPastSeven()
     {
         SceneBuilder.Build(true);
-        var ball = new GameObject("ball1").transform;
-        ball.position = new Vector3(0, 4, 0);
-        var creator = Box("creator", ball, ball.position, typeof(SpriteRenderer), typeof(CoinCreator));
-        creator.GetComponent<CoinCreator>().coin = SceneBuilder.Prefab("coin", typeof(SpriteRenderer), typeof(CircleCollider2D));
-        for (int i = 0; i < 6; i++) Press(0, 4, 4, 2, 1); // the pointer moves off: the clones stay stacked
+        var creator = Object.FindObjectsOfType<CoinCreator>().First(c => c.transform.parent.name == "ball");
+        var ball = creator.transform.parent;
+        for (int i = 0; i < 6; i++) Press(-5, 4, 4, 2, 1); // the pointer moves off: the clones stay stacked
         Assert.True(creator.GetComponent<BoxCollider2D>().enabled);
-        Press(0, 4);
-        Press(0, 4);
+        Press(-5, 4);
+        Press(-5, 4);
         Assert.Equal(8, ball.childCount);
         Assert.Equal(new float[] { 3, 2, 1, 0, -1, -2, -3 }, Enumerable.Range(1, 7).Select(i => ball.GetChild(i).position.y));
         Assert.Null(ball.GetChild(1).GetComponent<DragHelper>());
@@ -111,119 +88,97 @@ public class EditorTests
     }
 
     [Fact]
-    public void ClickHelperHandlesActOnlyOnceTheAddToggleIsOn()
+    public void ClickHelperHandlesActOnlyOnceATextureIsChosen()
     {
-        SceneBuilder.Build(true);
-        var coin = SceneBuilder.Prefab("coin", typeof(SpriteRenderer), typeof(CircleCollider2D));
-        var names = new[] { "rotatestart", "gravityrotate", "rotatelen", "hidecointmp" };
-        var cells = names.Select((n, i) => Box("cell" + i, null, new Vector3(3 * i - 4, 0, 0), typeof(SpriteRenderer))).ToArray();
-        for (int i = 0; i < 4; i++)
-            Box(names[i], cells[i].transform, new Vector3(3 * i - 4, 1.5f, 0), typeof(ClickHelper)).GetComponent<ClickHelper>().dnTemplate = coin;
-        var len = cells[2].transform;
-        Box("up", len, new Vector3(-2, 1, 0)).GetComponent<BoxCollider2D>().enabled = false;
-        Box("down0", len, new Vector3(-2, 0, 0)).GetComponent<BoxCollider2D>().enabled = false;
-        Engine.Step();
-        for (int i = 0; i < 4; i++) Press(3 * i - 4, 1.5f);
-        Assert.Equal(3, len.childCount);
-        Assert.Equal(Vector3.one, cells[1].transform.localScale);
+        Level.Load(Level.Floor(("zhouyuPos", "stone=4=3="), ("penquanPos", "jet=7=3="), ("hidePos", "block=10=3=0=")), edit: true);
+        // The start's flip, the stone's gravity, the jet's length, the block's hidden coin.
+        void PressAll() { Press(1.5f, 1.5f); Press(4.5f, 3.5f); Press(7.75f, 3); Press(10.5f, 3.5f); }
+        PressAll();
+        var (jet, block) = (GameObject.Find("jet").transform, GameObject.Find("block").transform);
+        Assert.Equal(3, jet.childCount);
+        Assert.Equal(Vector3.one, GameObject.Find("stone").transform.localScale);
 
-        Gene.AddToggleSetOn();
-        for (int i = 0; i < 4; i++) Press(3 * i - 4, 1.5f);
+        InputScript.Tap("Tex1", "CodeInvoke");
+        PressAll();
+        Press(7.75f, 3);
+        Press(7.75f, 6); // rotatelen1, on the cap: the last segment goes
         Engine.Run(15);
-        Assert.True(cells[0].GetComponent<SpriteRenderer>().flipX);
-        Assert.Equal(new Vector3(1, -1, 1), cells[1].transform.localScale);
-        Assert.Equal(new Vector3(-2, 1, 0), len.Find("down1").position);
-        Assert.Equal(new Vector3(-2, 2, 0), len.Find("up").position);
-        var hidden = cells[3].transform.Find("cell3_1");
+        Assert.True(Object.FindObjectOfType<StartPoint>().GetComponent<SpriteRenderer>().flipX);
+        Assert.Equal(new Vector3(1, -1, 1), GameObject.Find("stone").transform.localScale);
+        Assert.Equal(new Vector3(7, 4, 0), jet.Find("down1").position);
+        Assert.Null(jet.Find("down2"));
+        Assert.Equal(new Vector3(7, 5, 0), jet.Find("up").position);
+        var hidden = block.Find("block_1");
         Assert.False(hidden.GetComponent<CircleCollider2D>().enabled);
         Assert.Equal(Vector3.zero, hidden.localPosition);
     }
 
     [Fact]
-    public void ColliderEditHelperDeletesAfterTwoSecondsHeldStill()
+    public void ALongPressHeldStillDeletesACell()
     {
-        SceneBuilder.Build(true);
-        var wire = Box("wire", null, Vector3.zero, typeof(ColliderEditHelper));
-        int f = Time.frameCount + 1;
-        InputScript.Run(new[] { $"{f} mouse down 0 0", $"{f + 115} end" });
-        Assert.True(wire);
+        Level.Load(Level.Floor(("goldPos", "coin=3=3=moved=6=3=")), edit: true);
+        Run("1 mouse down 3 3", "116 end");
+        Assert.True(GameObject.Find("coin"));
         Engine.Run(10);
-        Assert.False(wire);
+        Assert.False(GameObject.Find("coin"));
 
-        wire = Box("wire", null, Vector3.zero, typeof(ColliderEditHelper));
-        f = Time.frameCount + 1;
-        InputScript.Run(new[] { $"{f} mouse up 0 0", $"{f + 1} mouse down 0 0", $"{f + 2} mouse move 1 0", $"{f + 150} end" });
-        Assert.True(wire); // moved away from the press: no long press
-    }
-
-    // A handle with Stretch (the tag and center set before it wakes, as a scene holds them).
-    static GameObject Handle(string name, Transform parent, Vector3 pos, string tag, GameObject center = null)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        go.tag = tag;
-        go.transform.SetParent(parent);
-        go.transform.position = pos;
-        go.AddComponent<BoxCollider2D>().size = Vector2.one * 0.5f;
-        go.AddComponent<Stretch>().center = center;
-        go.SetActive(true);
-        return go;
+        Run("1 mouse up 3 3", "2 mouse down 6 3", "3 mouse move 7 3", "150 end");
+        Assert.True(GameObject.Find("moved")); // moved away from the press: no long press
     }
 
     [Fact]
-    public void StretchAddsCellsOnTheHandlesSideUnlessTheNextGridCellIsTaken()
+    public void StretchGrowsATankOnTheHandlesSideUnlessTheNextCellIsTakenAndThePulleyKeepsTwo()
     {
-        SceneBuilder.Build(true);
-        var tank = Box("0_2", null, new Vector3(0, 2, 0)).transform;
-        var center = SceneBuilder.Prefab("block", typeof(BoxCollider2D));
-        foreach (var x in new[] { 1, -1 })
-            Handle("stretch", Box(x + "_2", tank, new Vector3(x, 2, 0)).transform, new Vector3(1.5f * x, 2, 0), "Untagged", center);
-        new GameObject("-2_2"); // a cell already left of the left end
-        Press(1.5f, 2);
-        Press(2.5f, 2);
-        Press(-1.5f, 2);
-        Assert.Equal(new[] { "3_2", "-1_2", "1_2", "2_2" }, Enumerable.Range(0, tank.childCount).Select(i => tank.GetChild(i).name));
-        Assert.Equal(3f, tank.Find("3_2").position.x);
-        Assert.Equal(-1f, tank.Find("-1_2").position.x);
-        var box = tank.GetComponent<BoxCollider2D>();
-        Assert.Equal(new Vector2(5, 1), box.size); // the tank's own cell, 3 right and the 1 left counted before
-        Assert.Equal(new Vector2(1, 0), box.offset);
+        Level.Load(Level.Floor(("chuansongdaiPos", "0_2=0=2="), ("movingplatfPos", "LineMove10_2=10=2="),
+            ("linemovePos", "LineMove11_2=11=2="), ("hualunPos", "pulley=5=6=")), edit: true);
+        new GameObject("-2_2");        // a cell already left of the belt's left piece
+        new GameObject("LineMove13_2"); // any object but a line cell stops the platform
+        Press(0, 2);                    // a press on a tank shows its handles
+        Press(1.75f, 2);
+        Press(2.75f, 2);
+        Press(-1.75f, 2);
+        var belt = GameObject.Find("0_2").transform;
+        Assert.Equal(new[] { "left", "3_2", "1_2", "2_2" }, belt.Cast<Transform>().Select(t => t.name));
+        Assert.Equal(3f, belt.Find("3_2").position.x);
+        Assert.Equal((new Vector2(5, 1), new Vector2(1, 0)), (belt.GetComponent<BoxCollider2D>().size, belt.GetComponent<BoxCollider2D>().offset));
+
+        Press(10, 2);
+        for (int x = 0; x < 3; x++) Press(x + 10.75f, 2);
+        var platform = GameObject.Find("LineMove10_2").transform;
+        Assert.Equal(new[] { "stretch", "stretch", "LineMove11_2", "LineMove12_2" }, platform.Cast<Transform>().Select(t => t.name));
+        Assert.Equal(12.75f, platform.GetChild(1).position.x);
+        Assert.False(platform.Find("LineMove12_2").GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal((new Vector2(3, 0.63f), new Vector2(1, 0.183f)), (platform.GetComponent<BoxCollider2D>().size, platform.GetComponent<BoxCollider2D>().offset));
+
+        var pulley = GameObject.Find("pulley").GetComponent<HuaLunAdjuster>();
+        Press(4.5f, 7);                 // stretch_l: not below 2
+        Press(5.5f, 7);
+        Assert.Equal(3, pulley.length);
+        Assert.Equal(new Vector3(7, 6, 0), pulley.rightCore.position);
+        Assert.Equal(new Vector3(3, 1, 1), pulley.HoriLine.localScale);
     }
 
     [Fact]
-    public void StretchOfACrossTankTakesLineCellsAsFreeAndSizesByTheCountsBefore()
+    public void AHideBlocksCoinsArePressedOnlyWhileShown()
     {
-        SceneBuilder.Build(true);
-        var tank = Box("LineMove0_2", null, new Vector3(0, 2, 0)).transform;
-        var handle = Handle("stretch", tank, new Vector3(0.5f, 2, 0), "Untagged", SceneBuilder.Prefab("cross", typeof(BoxCollider2D)));
-        new GameObject("LineMove1_2").tag = "Line"; // a line cell: free space
-        new GameObject("LineMove3_2");              // any other object: taken
-        for (int x = 0; x < 3; x++) Press(x + 0.5f, 2);
-        Assert.Equal(new[] { "stretch", "LineMove1_2", "LineMove2_2" }, Enumerable.Range(0, tank.childCount).Select(i => tank.GetChild(i).name));
-        Assert.Equal(2.5f, handle.transform.position.x);
-        Assert.False(tank.Find("LineMove2_2").GetComponent<BoxCollider2D>().enabled);
-        var box = tank.GetComponent<BoxCollider2D>();
-        Assert.Equal(new Vector2(2, 0.63f), box.size);
-        Assert.Equal(new Vector2(1.5f, 0.183f), box.offset);
+        Level.Load(Level.Floor(("hidePos", "block=5=3=2="), ("msPos", "m=8=3=")), edit: true);
+        var block = GameObject.Find("block").transform;
+        Press(5, 3, 6, 6.2f, 4.1f); // the block, not a hidden coin: its coins come along, then show above it
+        var coins = block.GetComponentsInChildren<Coin>().Select(c => c.transform).ToArray();
+        Assert.Equal(new Vector3(6, 4, 0), block.position);
+        Assert.Equal(new[] { 5f, 6f }, coins.Select(c => c.position.y));
+        Assert.All(coins, c => Assert.True(c.GetComponent<CircleCollider2D>().enabled));
+        Press(8, 3);                // another cell: the coins go back in, hidden
+        Assert.All(coins, c => Assert.False(c.GetComponent<CircleCollider2D>().enabled || c.GetComponent<SpriteRenderer>().enabled));
+        Assert.All(coins, c => Assert.Equal(block.position, c.position));
     }
 
     [Fact]
-    public void HuaLunAdjusterKeepsTheLineAtLeastTwoLong()
+    public void ARoutePointIsLinkedOnce()
     {
-        SceneBuilder.Build(true);
-        var adj = SceneBuilder.Obj("hualun", null, typeof(HuaLunAdjuster)).GetComponent<HuaLunAdjuster>();
-        adj.HoriLine = new GameObject("line").transform;
-        adj.rightCore = new GameObject("core").transform;
-        adj.rightLine = new GameObject("rline").transform;
-        adj.rightCore.position = new Vector3(3, 0, 0);
-        Handle("stretch_l", adj.transform, new Vector3(-2, 0, 0), "HuaLun");
-        Handle("stretch_r", adj.transform, new Vector3(2, 0, 0), "HuaLun");
-        Press(-2, 0);
-        Press(-2, 0);
-        Assert.Equal(2, adj.length);
-        Assert.Equal(new Vector3(2, 0, 0), adj.rightCore.position);
-        Press(2, 0);
-        Assert.Equal(3, adj.length);
-        Assert.Equal(new Vector3(3, 1, 1), adj.HoriLine.localScale);
+        Level.Load(Level.Floor(("routePos", "r=3=3=r=4=3=")), edit: true);
+        Run("0 mouse move 3 3", "2 mouse move 4 3", "4 mouse move 3 3", "6 mouse move 4 3", "8 end");
+        Assert.Equal("LineMove3_3=3=3=LineMove4_3=4=3=", Gene.CurMapconfig.linemovePos);
+        Assert.True(GameObject.Find("LineMove4_3"));
     }
 }
