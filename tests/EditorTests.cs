@@ -181,4 +181,18 @@ public class EditorTests
         Assert.Equal("LineMove3_3=3=3=LineMove4_3=4=3=", Gene.CurMapconfig.linemovePos);
         Assert.True(GameObject.Find("LineMove4_3"));
     }
+
+    [Fact]
+    public void StretchedPlatformsLevelWithTheFloorCarryThePandaOn()
+    {
+        var lists = Level.Floor(("movingplatfPos", "LineMove3_0=3=0=LineMove6_0=6=0="), ("startPos", "start=-2=1="), ("endPos", "end=10=1="));
+        lists["roadsPos"] = "g=-3=0=g=-2=0=g=-1=0=g=0=0=g=7=0=g=8=0=g=9=0=g=10=0=";
+        Level.Load(lists, edit: true);
+        foreach (var x in new[] { 3, 6 }) { Press(x, 0); Press(x - 0.75f, 0); Press(x - 1.75f, 0); }
+        InputScript.Tap("Go", "OnGoCallback");
+        Engine.Run(40);
+        InputScript.Tap("Right", "SetAxisPositiveState", "Horizontal");
+        Engine.Run(200);
+        Assert.Equal(ELevelState.E_LEVEL_S_SUCCEED, LevelManager.Instance.LevelState);
+    }
 }

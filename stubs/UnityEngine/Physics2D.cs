@@ -194,11 +194,13 @@ namespace UnityEngine
                         float ox = a.OverlapX(b), oy = a.OverlapY(b);
                         if (ox <= 1e-5f || oy <= 1e-5f) continue;
                         var prev = a.Moved(-rb.moved);
-                        bool vertical = prev.OverlapY(b) <= 1e-4f ? true : prev.OverlapX(b) <= 1e-4f ? false : oy <= ox;
+                        // A ledge no higher than the contact skin is a step the body goes onto, not a wall.
+                        bool step = b.maxY - a.minY <= Skin;
+                        bool vertical = step || (prev.OverlapY(b) <= 1e-4f ? true : prev.OverlapX(b) <= 1e-4f ? false : oy <= ox);
                         Vector2 push;
                         if (vertical)
                         {
-                            bool up = prev.OverlapY(b) <= 1e-4f ? prev.minY >= b.maxY - 1e-4f : a.center.y >= b.center.y;
+                            bool up = step || (prev.OverlapY(b) <= 1e-4f ? prev.minY >= b.maxY - 1e-4f : a.center.y >= b.center.y);
                             push = new Vector2(0, up ? b.maxY - a.minY : b.minY - a.maxY);
                             if (up ? rb.velocity.y < 0 : rb.velocity.y > 0) rb.velocity.y = 0;
                         }
