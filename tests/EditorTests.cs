@@ -183,6 +183,34 @@ public class EditorTests
     }
 
     [Fact]
+    public void AHideBlocksHandleIsNoRewardInAPlay()
+    {
+        // A Go play: the handle's coins and the map's are the rewards, last first; then nothing.
+        Level.Load(Level.Floor(("hidePos", "HA=3=2=1=HB=6=2=0=")), edit: true);
+        InputScript.Tap("Tex1", "CodeInvoke");
+        Press(3.5f, 2.5f);
+        Press(3.5f, 2.5f);
+        Press(6.5f, 2.5f);
+        InputScript.Tap("Go", "OnGoCallback");
+        Engine.Run(40);
+        var (ha, hb) = (GameObject.Find("HA").GetComponent<BonusBlock>(), GameObject.Find("HB").GetComponent<BonusBlock>());
+        for (int i = 0; i < 4; i++) { ha.Tirgger(); hb.Tirgger(); }
+        Engine.Run(60);
+        Assert.Equal(4, LevelManager.Instance.Points);
+
+        // The test play: each head hit sends one hidden coin flying; the last leaves the empty block.
+        Level.Load(Level.Floor(("hidePos", "HideA=1=2.2=2=HideB=4=2.2=0=")), edit: true);
+        GameObject.Find("TestPlay").GetComponent<Button>().onClick.Invoke();
+        var hide = GameObject.Find("HideA").transform;
+        Run("0 key down W", "2 key up W", "40 end");
+        Assert.Equal(1, hide.childCount);
+        Run("0 key down W", "2 key up W", "40 key down D", "100 key up D", "102 key down W", "104 key up W", "160 end");
+        Assert.Equal(0, hide.childCount);
+        Assert.Same(GameObject.Find("Head").GetComponent<CollisionDetector>().empty, hide.GetComponent<SpriteRenderer>().sprite);
+        Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
     public void StretchedPlatformsLevelWithTheFloorCarryThePandaOn()
     {
         var lists = Level.Floor(("movingplatfPos", "LineMove3_0=3=0=LineMove6_0=6=0="), ("startPos", "start=-2=1="), ("endPos", "end=10=1="));
