@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,10 +34,9 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 4)
         {
             string name = a[i];
-            // float.Parse uses the current culture, so on a locale with ',' as the decimal
-            // separator a saved "1.5" will not parse as expected.
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            // Parsed in the invariant culture, so a saved "1.5" reads the same on every locale.
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
             int n = int.Parse(a[i + 3]);
 
             SetBound(x, y);
@@ -66,17 +66,14 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 
             SetBound(x, y);
             GameObject b = Instantiate(prefabs[index]);
-            // The flag is detected by the whole list's length not being a multiple of 3, so this
-            // holds only when one record has a flag. Example: one record with a flag gives 4
-            // fields; i reads a[3] and then becomes 4 and ends the loop. With two flagged records
-            // the length is 8, 8 % 3 != 0 still holds, and both are read correctly, but with three
-            // flagged records the length is 12 and no flag is read, so fields shift.
-            if (a.Length%3 != 0)
+            // A record has a flag when the field after its y is true or false, so flagged and
+            // unflagged records can be mixed.
+            if (i + 3 < a.Length && bool.TryParse(a[i + 3], out _))
             {
                 var flip = a[i + 3];
                 var spriteRenderer = b.GetComponent<SpriteRenderer>();
@@ -100,8 +97,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 
             SetBound(x, y);
             GameObject b = Instantiate(prefabs[index]);
@@ -115,8 +112,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -130,8 +127,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -145,8 +142,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 
             SetBound(x, y);
             GameObject b = Instantiate(prefabs[index]);
@@ -160,8 +157,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -180,8 +177,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
             string p = a[i + 3];
 
             SetBound(x, y);
@@ -227,8 +224,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             // Names containing "LineMove" are skipped before anything is placed or bounded.
             if (name.Contains("LineMove"))
@@ -253,8 +250,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             if (name.Contains("LineMove"))
                 continue;
@@ -278,8 +275,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length && !Singleton<CacheHandler>.Instance().officialRes; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -303,8 +300,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             if (name.Contains("LineMove"))
                 continue;
@@ -320,8 +317,8 @@ public partial class GenerateCell : MonoBehaviour
             for (int j = 0; j + 1 < subs.Length; j = j + 3)
             {
                 string subName = subs[j];
-                float subX = float.Parse(subs[j + 1]);
-                float subY = float.Parse(subs[j + 2]);
+                float subX = float.Parse(subs[j + 1], CultureInfo.InvariantCulture);
+                float subY = float.Parse(subs[j + 2], CultureInfo.InvariantCulture);
 
                 // Sub-entries whose name GoByName cannot resolve are skipped without a bound
                 // update.
@@ -354,8 +351,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -370,8 +367,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i + 3 < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -386,8 +383,8 @@ public partial class GenerateCell : MonoBehaviour
                 // A "template" sub-entry is skipped with the x and y that follow it, because j
                 // still advances by 3.
                 if(subName=="template")continue;
-                float subX = float.Parse(subs[j + 1]);
-                float subY = float.Parse(subs[j + 2]);
+                float subX = float.Parse(subs[j + 1], CultureInfo.InvariantCulture);
+                float subY = float.Parse(subs[j + 2], CultureInfo.InvariantCulture);
 
                 GameObject cell = Instantiate(prefabs[2]);
                 cell.transform.position = new Vector3(subX, subY, 0);
@@ -403,8 +400,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i + 2 < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -420,8 +417,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length && !Singleton<CacheHandler>.Instance().officialRes; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -434,8 +431,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length && !Singleton<CacheHandler>.Instance().officialRes; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -448,8 +445,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length && !Singleton<CacheHandler>.Instance().officialRes; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -462,8 +459,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -477,9 +474,9 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i + 3 < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-            float z = float.Parse(a[i + 3]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
+            float z = float.Parse(a[i + 3], CultureInfo.InvariantCulture);
 
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -494,8 +491,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -508,8 +505,8 @@ public partial class GenerateCell : MonoBehaviour
                 string subName = subs[j];
                 if(subName=="template")continue;
                 string index4 = subs[j+1];
-                float subX = float.Parse(subs[j + 2]);
-                float subY = float.Parse(subs[j + 3]);
+                float subX = float.Parse(subs[j + 2], CultureInfo.InvariantCulture);
+                float subY = float.Parse(subs[j + 3], CultureInfo.InvariantCulture);
 				
                 if (GoByName(index4) != null)
                 {
@@ -538,8 +535,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i + 3 < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
             string status = a[i + 3];
             
             // In either edit mode, or when status is not "1", prefabs[28] is used; otherwise the
@@ -566,8 +563,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             SetBound(x, y);
             GameObject b = Instantiate(prefabs[index]);
@@ -581,8 +578,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -596,9 +593,9 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-            float z = float.Parse(a[i + 3]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
+            float z = float.Parse(a[i + 3], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -613,8 +610,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -626,8 +623,8 @@ public partial class GenerateCell : MonoBehaviour
             {
                 string subName = subs[j];
                 if(subName=="template")continue;
-                float subX = float.Parse(subs[j + 1]);
-                float subY = float.Parse(subs[j + 2]);
+                float subX = float.Parse(subs[j + 1], CultureInfo.InvariantCulture);
+                float subY = float.Parse(subs[j + 2], CultureInfo.InvariantCulture);
                 SetBound(subX, subY);
                 // Children are always made from prefabs[29], the slot this stage's cubehPos list
                 // uses.
@@ -643,8 +640,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -658,9 +655,9 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
-            float z = float.Parse(a[i + 3]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
+            float z = float.Parse(a[i + 3], CultureInfo.InvariantCulture);
 			
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
@@ -674,8 +671,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             if (name.Contains("LineMove"))
                 continue;
@@ -691,8 +688,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length; i = i + 4)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
             // d is parsed, so a bad value still throws, but it is not used afterwards.
             int d = int.Parse(a[i + 3]);
 			
@@ -711,8 +708,8 @@ public partial class GenerateCell : MonoBehaviour
         for (int i = 0; i < a.Length && (npcMapName == "help" || npcMapName == "1_1"); i = i + 3)
         {
             string name = a[i];
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 			
             GameObject npc = Instantiate(prefabs[index]);
             npc.transform.position = new Vector3(x, y, 0);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -98,13 +99,13 @@ public partial class GenerateCell
         string[] a = list.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i + n - 1 < a.Length; i = i + n)
         {
-            float x = float.Parse(a[i + 1]);
-            float y = float.Parse(a[i + 2]);
+            float x = float.Parse(a[i + 1], CultureInfo.InvariantCulture);
+            float y = float.Parse(a[i + 2], CultureInfo.InvariantCulture);
 
             SetBound(x, y);
             GameObject b = Instantiate(prefabs[index]);
             b.transform.position = new Vector3(x, y, 0);
-            if (turned) b.transform.rotation = Quaternion.Euler(0, 0, float.Parse(a[i + 3]));
+            if (turned) b.transform.rotation = Quaternion.Euler(0, 0, float.Parse(a[i + 3], CultureInfo.InvariantCulture));
             if (role) b.GetComponent<SkillObject>().AnimatorControllerIndex = int.Parse(a[i + 3]);
             b.name = a[i];
             b.transform.SetParent(parents[index]);

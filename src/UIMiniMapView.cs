@@ -15,6 +15,7 @@ public class UIMiniMapView : AnimateView
     private string levelName;
     private RectTransform bgRect;
     private bool popValid = false;
+    private Sequence pulse;
 
     void StartMode()
     {
@@ -22,8 +23,8 @@ public class UIMiniMapView : AnimateView
 
         levelName = LevelManager.Instance.levelName;
         
-        // Pulse loops forever between 1.1 and 1 scale, 0.3 s each way; it is not killed on exit.
-        Sequence s = DOTween.Sequence();
+        // Pulse loops between 1.1 and 1 scale, 0.3 s each way, until the view exits.
+        Sequence s = pulse = DOTween.Sequence();
         s.Append(player.DOScale(Vector3.one * 1.1f, 0.3f));
         s.Append(player.DOScale(Vector3.one, 0.3f));
         s.SetLoops(-1);
@@ -99,6 +100,7 @@ public class UIMiniMapView : AnimateView
     public override float OnExit(BaseContext context)
     {
         base.OnExit(context);
+        pulse.Kill();
         gameObject.SetActive(false);
         LevelManager.Instance.showMaster = false;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -178,8 +179,10 @@ public class LevelFlowTests
         Assert.Equal(ELevelState.E_LEVEL_S_RUNING, Lm.LevelState);
         Assert.False(Lm.showMaster);
         Assert.Null(Screens.PeekOrNull());
+        var scale = map.player.localScale;
         Engine.Run(20);
         Assert.True(p.transform.position.x > x + 1);
+        Assert.Equal(scale, map.player.localScale); // its marker's pulse ended with the map
     }
 
     [Fact]
@@ -353,7 +356,10 @@ public class LevelFlowTests
     [Fact]
     public void HiddenCoinsAreHiddenChildrenAndAFlaggedStartIsFlipped()
     {
-        Level.Load(new Dictionary<string, string> { { "hidePos", "box=1=2=2=plain=3=2=0=" }, { "startPos", "start=1=1=true=" } });
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a decimal comma: the map's points still read
+        try { Level.Load(new Dictionary<string, string> { { "hidePos", "box=1=2=2=plain=3=2=0=" }, { "startPos", "start=1=1=true=s2=4.5=1=s3=6=1=false=" } }); }
+        finally { CultureInfo.CurrentCulture = culture; }
         var box = Parent("hide").Find("box");
         Assert.Equal(2, box.childCount);
         Assert.All(box.Cast<Transform>(), c => Assert.False(c.GetComponent<SpriteRenderer>().enabled));
@@ -361,7 +367,7 @@ public class LevelFlowTests
         var plain = Parent("hide").Find("plain");
         Assert.Equal(0, plain.childCount);
         Assert.NotSame(SceneBuilder.Cell.hideSprite, plain.GetComponent<SpriteRenderer>().sprite);
-        Assert.True(Parent("start").GetChild(0).GetComponent<SpriteRenderer>().flipX);
+        Assert.Equal(new[] { (1f, true), (4.5f, false), (6f, false) }, Parent("start").Cast<Transform>().Select(t => (t.position.x, t.GetComponent<SpriteRenderer>().flipX)));
     }
 
     [Fact]
