@@ -14,8 +14,10 @@ public class DangerFish : MonoBehaviour {
 
 		if(collider.collider.tag=="Player")
 		{
-			// Bite starts half a second after contact and is cancelled if the player leaves first.
-			Invoke("BitePlayer",0.5f);
+			// Bite starts half a second after contact and is cancelled if the player leaves first;
+			// a cycle already under way goes on alone.
+			if(!IsInvoking("BitePlayer") && !IsInvoking("BackCover"))
+				Invoke("BitePlayer",0.5f);
 			player=collider.collider.GetComponent<CharacterBehavior>();
 			touched=true;
 

@@ -36,8 +36,9 @@ public class SlowArea : MonoBehaviour
         // Colliders with "DropHurt" in the name pass through without being tracked.
         if (collider.name.Contains("DropHurt"))
             return;
-        // The controller field is overwritten before the tag check, so a non-player entering
-        // clears the player being tracked.
+        // Only the player is tracked, so another collider entering leaves it as it is.
+        if (collider.tag != "Player")
+            return;
         controller = collider.GetComponent<AgentController>();
         if ((controller == null) || (collider.tag != "Player"))
         {

@@ -10,7 +10,9 @@ public class Spring : MonoBehaviour
     }
     void OnTriggerEnter2D(Collider2D collider)
     {
-        // Replaces any current velocity with a straight upward 10, whatever touched the trigger.
+        // Replaces the player's current velocity with a straight upward 10.
+        if (collider.tag != "Player")
+            return;
         panda.gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 10f);
     }
 

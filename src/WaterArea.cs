@@ -61,6 +61,9 @@ public class WaterArea : MonoBehaviour
 
 	public virtual void OnTriggerEnter2D(Collider2D collider)
 	{
+		// Only the player is tracked, so another collider entering leaves it as it is.
+		if (collider.tag != "Player")
+			return;
 		controller = collider.GetComponent<AgentController> ();
 		// A null controller also makes Stay and Exit ignore the collider.
 		if(controller==null || collider.tag != "Player")

@@ -126,6 +126,24 @@ public class HazardTests
         if (list == "liushaPos") Assert.True(p.BehaviorState.WallClinging);
     }
 
+    [Theory]
+    [InlineData("liushaPos", "z=3=1=")]     // SlowArea: run out of it, no more clinging
+    [InlineData("kaiguan3Pos", "z=3=1=1=")] // WaterArea: jumped out, no more in water
+    [InlineData("twoheightPos", "z=3=1=")]  // Spring: the walker going in throws no one
+    public void Zones_AWalkerComingInLeavesThePandaToThem(string list, string record)
+    {
+        var p = Level.Play(Level.Floor((list, record), ("monsterPos", "walker=7=1=")));
+        if (list != "twoheightPos") RunTo(2.5f);
+        var walker = GameObject.Find("walker").transform;
+        while (walker.position.x > 4.1f) Engine.Step(); // about to come in from the right
+        InputScript.Tap("Left", "SetAxisNegativeState", "Horizontal");
+        if (list == "kaiguan3Pos") InputScript.Tap("Jump", "SetDownState", "Jump");
+        float top = 0;
+        for (int i = 0; i < 30; i++, Engine.Step()) top = Math.Max(top, p.transform.position.y);
+        Assert.False(p.InWater || p.BehaviorState.WallClinging);
+        Assert.True(p.transform.position.x < 2f && top < (list == "kaiguan3Pos" ? 3.5f : 1.5f)); // only its own jump lifts it
+    }
+
     [Fact]
     public void Tumbleweed_HopsTowardThePandaAndBreaksOnIt()
     {
@@ -139,22 +157,23 @@ public class HazardTests
     }
 
     [Theory]
-    [InlineData(true)]  // stays against it: bitten again, and the fish stays after its bites
-    [InlineData(false)] // leaves while a bite plays: that bite lands, no other comes
-    public void DangerFish_BitesThePandaOnlyWhileItTouchesIt(bool stays)
+    [InlineData(true, false)]  // stays against it: bitten again, and the fish stays after its bites
+    [InlineData(false, false)] // leaves while a bite plays: that bite lands, no other comes
+    [InlineData(false, true)]  // leaves and comes back while it plays: bitten as if it stayed, not twice as often
+    public void DangerFish_BitesThePandaOnlyWhileItTouchesIt(bool stays, bool comesBack)
     {
         var p = Level.Play(Level.Floor(("eyuPos", "fish=3=1=")));
         InputScript.Tap("Right", "SetAxisPositiveState", "Horizontal");
         Engine.Run(50); // the bite starts 0.5 s after the touch
         if (!stays) InputScript.Tap("Left", "SetAxisNegativeState", "Horizontal");
         Engine.Run(15);
-        if (!stays) InputScript.Tap("Left", "SetAxisNeutralState", "Horizontal");
+        if (!stays) InputScript.Tap(comesBack ? "Right" : "Left", comesBack ? "SetAxisPositiveState" : "SetAxisNeutralState", "Horizontal");
         Engine.Run(35);
         Assert.Equal(3, p.Health); // the bite hurts 2 s after the touch
         Engine.Run(40);
         Assert.Equal(2, p.Health);
-        Engine.Run(stays ? 210 : 300);
-        Assert.Equal((stays ? 1 : 2, true), (p.Health, GameObject.Find("fish") != null));
+        Engine.Run(stays || comesBack ? 210 : 300);
+        Assert.Equal((stays || comesBack ? 1 : 2, true), (p.Health, GameObject.Find("fish") != null));
     }
 
     [Theory]
