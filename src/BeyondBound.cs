@@ -12,14 +12,14 @@ public class BeyondBound : MonoBehaviour {
         // render is null when the object has no SpriteRenderer.
         if (render == null) return;
         AgentTools.DebugLogTime("OnBecameVisible");
-        render.enabled = true;
+        render.color = new Color(1, 1, 1, 1);
     }
     //不可见性
     void OnBecameInvisible()
     {
         if (render == null) return;
         AgentTools.DebugLogTime("OnBecameInvisible");
-
-        render.enabled = false;
+        // Hidden by its colour: a disabled renderer would get no more visibility calls.
+        render.color = new Color(1, 1, 1, 0);
     }
 }

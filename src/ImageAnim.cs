@@ -82,7 +82,7 @@ public class ImageAnim : MonoBehaviour
         // Shows the first frame right away; the coroutine then starts at index 1 in Once mode.
         image.sprite = m_sprites[0];
         image.SetNativeSize();
-        StartCoroutine(LoadSprites(MaxFrame));
+        StartCoroutine(coroutine = LoadSprites(MaxFrame));
     }
 
     /// <summary>
@@ -134,7 +134,7 @@ public class ImageAnim : MonoBehaviour
     /// </summary>
     public void StopAnim(int index = 0)
     {
-        StopCoroutine(LoadSprites(MaxFrame));
+        if (coroutine != null) StopCoroutine(coroutine);
         if (index != 0)//不为零 则抛弃掉该对象
         {           
             gameObject.SetActive(false);
@@ -173,12 +173,13 @@ public class ImageAnim : MonoBehaviour
                         Destroy(this.gameObject);
                 }
                 // The object named "selectlevel" switches to looping over the second sprite set
-                // after its first frame.
+                // after its first frame; the new run takes over from this one.
                 if (transform.name == "selectlevel")
                 {
                     ReverseSprites();
                     playStyle = AnimPalyStyle.Loop;
                     ManualStart();
+                    yield break;
                 }              
                 i++;
             }           

@@ -34,8 +34,8 @@ public class SpriteAnim : MonoBehaviour
         {
             OnecAutoDestory = false;
         }
-        // Values other than zero make the looping animation move the collider offset each frame,
-        // so the box is looked up here once.
+        // Values other than zero use the box, so it is looked up here once; index 1 has the looping
+        // animation move its offset each frame, index 2 keeps the box ManualStart sets.
         if (elasticIndex != 0)
         {
             box = transform.GetComponent<BoxCollider2D>();
@@ -123,7 +123,7 @@ public class SpriteAnim : MonoBehaviour
                     // frame 0 meanwhile.
                     i = -1;
                 }
-                if (elasticIndex != 0)
+                if (elasticIndex == 1)
                 {
                     box.offset = new Vector2(0, hights[i < 0 ? 0 : i]);
                 }

@@ -80,11 +80,20 @@ public class HelperTests
         Assert.False(smoke);
         Assert.Equal(0f, GameObject.Find("ghost").GetComponent<SpriteRenderer>().color.a); // the mask clears near the panda
         Assert.Equal(-2.6f, bg.GetChild(1).localPosition.x - 23, 1);                      // the background drifts left
-        Assert.False(bg.GetChild(0).GetComponent<SpriteRenderer>().enabled);                // and its part off view is hidden
+        var part = bg.GetChild(0).GetComponent<SpriteRenderer>();
+        Assert.Equal(0f, part.color.a);                                                     // and its part off view is hidden
+        part.transform.position = (Vector2)Camera.main.transform.position;                 // until a wrap brings it back
+        Engine.Step();
+        Assert.True(part.enabled && part.color.a == 1f);
         Assert.Equal(new[] { "test.mp4" }, Handheld.Played);
         Assert.False(video);
         Engine.Run(95);
         Assert.Equal(new[] { "getAvailMemory" }, AndroidBridge.Calls);
+        star.ManualStart();
+        Engine.Run(12);
+        star.ManualStart(); // restarted halfway: the first run stops, and its end hides nothing
+        Engine.Run(12);
+        Assert.Equal(1f, star.image.color.a);
     }
 
     [Theory]
