@@ -48,10 +48,11 @@ public class BonusBlock : MonoBehaviour, IPlayerRespawnListener
         if (LevelManager.Instance.LevelState != ELevelState.E_LEVEL_S_RUNING)
             return;
         // Children are removed as rewards are used up, so a change in child count resets the
-        // counters to the current children.
-        if (NumberOfAllowedHits != this.transform.childCount)
+        // counters to the current children, "hidecoin" left out as in Start.
+        int count = this.transform.childCount - (this.transform.Find("hidecoin") != null ? 1 : 0);
+        if (NumberOfAllowedHits != count)
         {
-            NumberOfAllowedHits = this.transform.childCount;
+            NumberOfAllowedHits = count;
             _numberOfHitsLeft = NumberOfAllowedHits;
             if (NumberOfAllowedHits > 0)
             {

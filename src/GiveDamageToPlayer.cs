@@ -83,6 +83,9 @@ public class GiveDamageToPlayer : MonoBehaviour
 	{
 		this._relativeVelocity = collision.relativeVelocity;
 		this.player = collision.collider.GetComponent<CharacterBehavior>();
+		// A hero still on top after a stomp is neither hurt nor turns the enemy round.
+		foreach (ContactPoint2D contactPoint2D in collision.contacts)
+			if (contactPoint2D.point.y - base.transform.position.y > this.judgeY && this.stomp != null) return;
 		this.OnTriggerEnter2D(collision.collider);
 	}
 

@@ -67,8 +67,8 @@ namespace UnityStandardAssets._2D
 				                   "/ offsetY = " + offsetY);
 	        if (offset.x != 0) speedX = offset.x > 0 ? Speed : -Speed;
 	        if (offset.y != 0) speedY = offset.y > 0 ? Speed : -Speed;
-	        if ((offset.x > 0 && offset.x < speedX) || (offset.x < 0 && offset.x < speedX)) speedX = offset.x;
-	        if ((offset.y > 0 && offset.y < speedY) || (offset.y < 0 && offset.y < speedY)) speedY = offset.y;
+	        if ((offset.x > 0 && offset.x < speedX) || (offset.x < 0 && offset.x > speedX)) speedX = offset.x;
+	        if ((offset.y > 0 && offset.y < speedY) || (offset.y < 0 && offset.y > speedY)) speedY = offset.y;
 
 			AgentTools.DebugLogTime("_speedY = " + speedY);
 
