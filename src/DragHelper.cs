@@ -28,9 +28,11 @@ public string name;
 			yield return new WaitForFixedUpdate ();
 		}
 
-		// Tank parts move their parent as a whole.
-		if(_trans.tag=="Tank")
+		// Tank parts move their parent as a whole, whose own scale OnMouseUp restores.
+		if(_trans.tag=="Tank"){
 			_trans=transform.parent;
+			scale=_trans.localScale;
+		}
 
 		if(!gene.IsHideOne(transform))
 		gene.CancelCoinMove();
@@ -49,7 +51,7 @@ public string name;
 		// is over UI.
 		while (Input.GetMouseButton (0)&&!gene.editHide&&gene.editState &&!IsPointerOverUIObject()&&!gene.editBg){
 
-			// Enlarged while dragged. OnMouseUp restores the scale read in Awake.
+			// Enlarged while dragged. OnMouseUp restores the scale read in Awake, a tank's at the press.
 			_trans.localScale=new Vector3(1.2f,1.2f,1);
 			gene.dragCell=true;
 			_vec3MouseScreenSpace = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, _vec3TargetScreenSpace.z);

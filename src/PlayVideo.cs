@@ -18,11 +18,11 @@ public class PlayVideo : MonoBehaviour {
     IEnumerator ShowVideo() {
         yield return new WaitForSeconds (.5f);
         LevelManager.Instance.ShowMobileControls();
-        // Removing this component first means no other call on it can run while the movie plays.
-        Destroy(transform.GetComponent<PlayVideo>());
         Handheld.PlayFullScreenMovie("test.mp4", Color.black, FullScreenMovieControlMode.Hidden);
         yield return new WaitForEndOfFrame();
-        // Destroying the object waits a frame so the movie call has returned.
+        // Destroying the object waits a frame so the movie call has returned; the component goes
+        // with it, as destroying it first would have stopped this coroutine.
+        Destroy(transform.GetComponent<PlayVideo>());
         Destroy(gameObject);
     }
 }

@@ -224,7 +224,9 @@ public class SoundManager : PersistentSingleton<SoundManager>
     IEnumerator ClipSetNull(AudioSource source, float time)
     {
         yield return new WaitForSeconds(time + 1);
-        source.clip = null;
+        // A source reused for a newer sound that still plays is left to that sound's own call.
+        if (!source.isPlaying)
+            source.clip = null;
     }
 
     public virtual AudioSource PlaySound(string audioEffectName)

@@ -32,6 +32,7 @@ namespace UnityEngine.Events
     {
         List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
         public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
         internal override UnityEventBase CopyFor(Func<Delegate, Delegate> retarget)
         {

@@ -11,6 +11,7 @@ namespace UnitySampleAssets.CrossPlatformInput
         protected override void OnEnable()
         {
             base.OnEnable();
+            onValueChanged.RemoveListener(HandleInput);
             onValueChanged.AddListener(HandleInput);
         }
 
