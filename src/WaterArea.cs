@@ -28,10 +28,11 @@ public class WaterArea : MonoBehaviour
 	void Update () 
 	{
 		// Outside the running state the tracked controller is dropped, so the player is only
-		// tracked again after a new trigger enter.
+		// tracked again after a new trigger enter; a pause keeps it for the resume.
 		if (LevelManager.Instance.LevelState != ELevelState.E_LEVEL_S_RUNING)
 		{
-			controller = null;
+			if (LevelManager.Instance.LevelState != ELevelState.E_LEVEL_S_PAUSE)
+				controller = null;
 			return;
 		}
 		if(controller!=null)

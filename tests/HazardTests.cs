@@ -145,6 +145,20 @@ public class HazardTests
     }
 
     [Fact]
+    public void WaterArea_StillLetsThePandaGoAfterAMinimapPause()
+    {
+        var p = Level.Play(Level.Floor(("kaiguan3Pos", "z=3=1=1=")));
+        RunTo(2.5f);
+        InputScript.Tap("MiniMap", "OnMiniMapClick");
+        Engine.Run(5);
+        InputScript.Tap("Space", "ClickSpace");
+        InputScript.Tap("Left", "SetAxisNegativeState", "Horizontal");
+        InputScript.Tap("Jump", "SetDownState", "Jump");
+        Engine.Run(30);
+        Assert.False(p.InWater);
+    }
+
+    [Fact]
     public void Tumbleweed_HopsTowardThePandaAndBreaksOnIt()
     {
         var p = Level.Play(Level.Floor(("fengguncaoPos", "weed=10=1=")));
