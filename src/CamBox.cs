@@ -21,7 +21,7 @@ public class CamBox : MonoBehaviour {
 		character = FindObjectOfType<CharacterBehavior>();
         if (character)
         {
-			rigid = (character.GetComponent<Rigidbody2D>() as Rigidbody2D); 
+			rigid = character.GetComponent<Rigidbody2D>();
         }
 
 		camera = Camera.main;

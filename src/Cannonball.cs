@@ -67,7 +67,7 @@ public class Cannonball : Projectile, CanTakeDamage {
 
     protected override void OnCollideOther(Collider2D collider)
     {
-        var health = collider.GetComponent(typeof(Health)) as Health;
+        var health = collider.GetComponent<Health>();
         if (health != null)
         {
             health.TakeDamage(Damage, Owner);

@@ -81,7 +81,7 @@ public class ClickHelper : MonoBehaviour
                 // of the new segment, one unit above down0.
                 var start = transform.parent.Find("down0").position;
                 var n = transform.parent.childCount - 2;
-                var go = (GameObject)GameObject.Instantiate(dnTemplate);
+                var go = GameObject.Instantiate(dnTemplate);
                 go.transform.SetParent(transform.parent);
                 go.transform.position = start + new Vector3(0, n);
                 // The top cap moves up one unit to stay just past the added segment.
@@ -106,7 +106,7 @@ public class ClickHelper : MonoBehaviour
             }
             else if(transform.name == "hidecointmp")
             {
-                var go = (GameObject)GameObject.Instantiate(dnTemplate);
+                var go = GameObject.Instantiate(dnTemplate);
                 // The suffix is the child count taken before parenting, so stacked coins get
                 // increasing names.
                 go.name=transform.parent.name+"_"+transform.parent.childCount;

@@ -33,7 +33,7 @@ public class CollisionDetector : MonoBehaviour
 		
 		if (transform.tag == "Head" && collision.collider.tag == "Frac") {
 				// Particle is spawned at the block's position before the block is removed.
-				GameObject obj = Instantiate (particle, collision.collider.transform.position, Quaternion.identity)as GameObject;
+				Instantiate (particle, collision.collider.transform.position, Quaternion.identity);
 				Destroy (collision.collider.gameObject);
 		}
 		

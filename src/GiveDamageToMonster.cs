@@ -20,7 +20,7 @@ public abstract class GiveDamageToMonster : MonoBehaviour
         {
             // NumberOfRays must be at least 2, or the division by NumberOfRays - 1 is by zero;
             // with 5 rays the starts sit at 0, 25, 50, 75 and 100 percent across the top edge.
-            Vector2 begin = Vector2.Lerp(leftBottomVec, rightTopVec, (float)(i / (float)(NumberOfRays - 1)));
+            Vector2 begin = Vector2.Lerp(leftBottomVec, rightTopVec, i / (float)(NumberOfRays - 1));
             // The loop stops at the first ray that hits, so only one enemy is found.
             raycastHit2d[i] = AgentTools.AgentRayCast(begin, Vector2.up, distance, EnemiesMask, true, Color.black);
             if (raycastHit2d[i])

@@ -30,8 +30,8 @@ public class LaserProjectile : Projectile, CanTakeDamage
 	private void Start(){
 		camera = Camera.main.transform;
 		// Both child objects must exist under these exact names.
-		_laserlight = transform.Find ("laserlight").transform;
-		_laserbottom = transform.Find ("laserbottom").transform;
+		_laserlight = transform.Find ("laserlight");
+		_laserbottom = transform.Find ("laserbottom");
 		distance = _initDistance;
 		rayOriginPoint = transform.position;
 	}
@@ -111,7 +111,7 @@ public class LaserProjectile : Projectile, CanTakeDamage
 
 	protected override void OnCollideOther(Collider2D collider)
 	{
-		var health = collider.GetComponent(typeof(Health)) as Health;
+		var health = collider.GetComponent<Health>();
 		if (health != null)
 		{
 			health.TakeDamage(Damage, Owner);

@@ -17,7 +17,7 @@ public class NpcCheck : MonoBehaviour {
 		// Cleared before the search, so even with no MasterLogic found it never fires again.
 		valid = false;
 
-		MasterLogic[] allMasters = (MasterLogic[]) FindObjectsOfType(typeof(MasterLogic));
+		MasterLogic[] allMasters = FindObjectsOfType<MasterLogic>();
 		// Any master farther than this is never picked.
 		float nearestDistance = 10000000;
 		MasterLogic nearestMaster = null;

@@ -90,7 +90,7 @@ public class Stretch : MonoBehaviour
                 // cell.
                 if (g == null || g.CompareTag("MidLine") || g.CompareTag("Line"))
                 {
-                    var g1 = (GameObject)Instantiate(center);
+                    var g1 = Instantiate(center);
                     g1.transform.SetParent(tank);
                     g1.name = go;
                     g1.transform.position = tank.position + Vector3.right * tempNum * (right ? 1 : -1);
@@ -111,7 +111,7 @@ public class Stretch : MonoBehaviour
                 var go = (tankChang) + ((tempNum + 1) * (right ? 1 : -1)) + "_" + tankKuan;
                 if (GameObject.Find(go) == null)
                 {
-                    var g1 = (GameObject)Instantiate(center);
+                    var g1 = Instantiate(center);
                     g1.transform.SetParent(tank);
                     g1.name = go;
                     g1.transform.position = tank.position + Vector3.right * (tempNum + 1) * (right ? 1 : -1);
@@ -130,7 +130,7 @@ public class Stretch : MonoBehaviour
             {
                 if (GameObject.Find((tankChang) + ((num + 2) * (right ? 1 : -1)) + "_" + tankKuan) == null)
                 {
-                    var g1 = (GameObject)Instantiate(center);
+                    var g1 = Instantiate(center);
                     g1.transform.SetParent(tank);
                     g1.transform.position = tank.position + Vector3.right * (num + 1) * (right ? 1 : -1);
                     transform.parent.position += Vector3.right * (right ? 1 : -1);

@@ -87,7 +87,7 @@ public class UIGameReadyView : AnimateView
         int spaceW = 493;
         int index = ItemList.Count;
         var contentSize = ScrollContent.GetComponent<RectTransform>().sizeDelta;
-        GameObject Item = Instantiate (ItemShopProp) as GameObject;
+        GameObject Item = Instantiate (ItemShopProp);
         Transform Board = Item.transform.Find ("Board");
         Item.transform.SetParent(ScrollContent.GetComponent<RectTransform>(), false);
         // Item slots are 493 wide and centred, so index 2 sits at 246.5 + 986 = 1232.5; it spawns

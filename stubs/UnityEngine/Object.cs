@@ -50,13 +50,6 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) => SceneComponents(type, false).FirstOrDefault();
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) =>
             SceneComponents(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
-        {
-            var list = SceneComponents(type, includeInactive).ToList();
-            var arr = (Object[])Array.CreateInstance(type, list.Count);
-            for (int i = 0; i < list.Count; i++) arr[i] = list[i];
-            return arr;
-        }
     }
 
     public sealed class GameObject : Object
