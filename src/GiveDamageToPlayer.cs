@@ -33,24 +33,24 @@ public class GiveDamageToPlayer : MonoBehaviour
 
 	private void Start()
 	{
-		this.aiWalk = base.GetComponent<AISimpleWalk>();
-		this.tumbleweed = base.GetComponent<Tumbleweed>();
-		this.health = base.GetComponent<Health>();
-		this.stomp = base.GetComponent<Stompable>();
-		BoxCollider2D component = base.GetComponent<BoxCollider2D>();
-		if (component != null && component.enabled)
+		this.aiWalk = GetComponent<AISimpleWalk>();
+		this.tumbleweed = GetComponent<Tumbleweed>();
+		this.health = GetComponent<Health>();
+		this.stomp = GetComponent<Stompable>();
+		BoxCollider2D box = GetComponent<BoxCollider2D>();
+		if (box != null && box.enabled)
 		{
 			// Quarter-height stomp line, e.g. a box 2 by 1 gives judgeY 0.25.
-			this.judgeX = component.size.x / 2f;
-			this.judgeY = component.size.y / 4f;
+			this.judgeX = box.size.x / 2f;
+			this.judgeY = box.size.y / 4f;
 		}
 		else
 		{
-			CircleCollider2D component2 = base.GetComponent<CircleCollider2D>();
-			if (component2 != null)
+			CircleCollider2D circle = GetComponent<CircleCollider2D>();
+			if (circle != null)
 			{
-				this.judgeX = component2.radius / 2f;
-				this.judgeY = component2.radius / 4f;
+				this.judgeX = circle.radius / 2f;
+				this.judgeY = circle.radius / 4f;
 			}
 		}
 	}
@@ -63,13 +63,11 @@ public class GiveDamageToPlayer : MonoBehaviour
 		if (this.player)
 		{
 			this.controller = this.player.GetComponent<AgentController>();
-			ContactPoint2D[] contacts = collision.contacts;
-			for (int i = 0; i < contacts.Length; i++)
+			foreach (ContactPoint2D contact in collision.contacts)
 			{
-				ContactPoint2D contactPoint2D = contacts[i];
 				// Any contact more than judgeY above the pivot counts as a stomp and skips the
 				// damage path.
-				if (contactPoint2D.point.y - base.transform.position.y > this.judgeY && this.stomp != null)
+				if (contact.point.y - transform.position.y > this.judgeY && this.stomp != null)
 				{
 					this.stomp.CaiTaEffect(this.controller);
 					return;
@@ -84,8 +82,8 @@ public class GiveDamageToPlayer : MonoBehaviour
 		this._relativeVelocity = collision.relativeVelocity;
 		this.player = collision.collider.GetComponent<CharacterBehavior>();
 		// A hero still on top after a stomp is neither hurt nor turns the enemy round.
-		foreach (ContactPoint2D contactPoint2D in collision.contacts)
-			if (contactPoint2D.point.y - base.transform.position.y > this.judgeY && this.stomp != null) return;
+		foreach (ContactPoint2D contact in collision.contacts)
+			if (contact.point.y - transform.position.y > this.judgeY && this.stomp != null) return;
 		this.OnTriggerEnter2D(collision.collider);
 	}
 
@@ -134,7 +132,7 @@ public class GiveDamageToPlayer : MonoBehaviour
 			Vector2 velocity = this.controller.m_Rigidbody2D.velocity;
 			// With y fixed at -3, the force below is (±1, 6): knocked away and up.
 			velocity.y = -3f;
-			if (collider.transform.position.x > base.transform.position.x)
+			if (collider.transform.position.x > transform.position.x)
 			{
 				velocity.x = -Mathf.Abs(velocity.x);
 			}
@@ -153,9 +151,9 @@ public class GiveDamageToPlayer : MonoBehaviour
 			this.controller.SetForce(new Vector2(-1f * Mathf.Sign(velocity.x), -1f * Mathf.Sign(velocity.y) * Mathf.Clamp(Mathf.Abs(velocity.y) * 2f, 0f, 15f)));
 			this.controller.SetHorizontanlElastic((int)(-1f * Mathf.Sign(velocity.x)), 0.05f, false);
 			AgentTools.DebugLogTime(Time.time);
-			this.player.TakeDamage(this.DamageToGive, base.gameObject);
+			this.player.TakeDamage(this.DamageToGive, gameObject);
 			// A lethal hit from a YanJiang-tagged object lowers the hero's sortingOrder to 1.
-			if (base.transform.CompareTag("YanJiang") && this.player.Health <= 0)
+			if (transform.CompareTag("YanJiang") && this.player.Health <= 0)
 			{
 				this.player.GetComponent<SpriteRenderer>().sortingOrder = 1;
 			}

@@ -11,20 +11,18 @@ public class ParallaxElementAutoMove : MonoBehaviour
 
     protected virtual void Update()
     {
-        foreach (Transform transform in base.transform)
+        foreach (Transform child in transform)
         {
-            transform.localPosition += new Vector3(HorizontalSpeed * Time.deltaTime, 0f, 0f);
+            child.localPosition += new Vector3(HorizontalSpeed * Time.deltaTime, 0f, 0f);
             // Wrapping by twice the width moves a child leaving one side to the other side. With
             // width 23, x = -23.5 becomes 22.5. Only one wrap happens per frame.
-            if (transform.localPosition.x < -HorizontalWidth)
+            if (child.localPosition.x < -HorizontalWidth)
             {
-                transform.localPosition += new Vector3(HorizontalWidth * 2, 0f, 0f);
-                continue;
+                child.localPosition += new Vector3(HorizontalWidth * 2, 0f, 0f);
             }
-            else if (transform.localPosition.x > HorizontalWidth)
+            else if (child.localPosition.x > HorizontalWidth)
             {
-                transform.localPosition -= new Vector3(HorizontalWidth * 2, 0f, 0f);
-                continue;
+                child.localPosition -= new Vector3(HorizontalWidth * 2, 0f, 0f);
             }
         }
     }

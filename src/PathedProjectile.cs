@@ -25,8 +25,8 @@ public class PathedProjectile : MonoBehaviour
         {
             return;
         }
-        base.transform.position = Vector3.MoveTowards(base.transform.position, _destination.position, Time.deltaTime * _speed);
-        float fDistance = (_destination.transform.position - base.transform.position).sqrMagnitude;
+        transform.position = Vector3.MoveTowards(transform.position, _destination.position, Time.deltaTime * _speed);
+        float fDistance = (_destination.transform.position - transform.position).sqrMagnitude;
         // A squared distance of 0.0001 means within 0.01 units counts as arrived.
         if (fDistance > 0.0001f)
         {
@@ -36,8 +36,8 @@ public class PathedProjectile : MonoBehaviour
         //effect
         if (DestroyEffect != null)
         {
-            Instantiate(DestroyEffect, base.transform.position, base.transform.rotation);
+            Instantiate(DestroyEffect, transform.position, transform.rotation);
         }
-        Destroy(base.gameObject);
+        Destroy(gameObject);
     }
 }

@@ -4,7 +4,7 @@ public class SuperPandaCharacter : CharacterBehavior
 {
 	public virtual void Grow(float growthFactor)
 	{
-		base.transform.localScale *= growthFactor;
+		transform.localScale *= growthFactor;
 	}
 
 	/// <summary>
@@ -12,7 +12,7 @@ public class SuperPandaCharacter : CharacterBehavior
 	/// </summary>
 	public virtual void Shrink(float shrinkFactor)
 	{
-		base.transform.localScale /= shrinkFactor;
+		transform.localScale /= shrinkFactor;
 	}
 
 	/// <summary>
@@ -20,7 +20,7 @@ public class SuperPandaCharacter : CharacterBehavior
 	/// </summary>
 	public virtual void ResetScale(float growthFactor)
 	{
-		base.transform.localScale = this._initialScale;
+		transform.localScale = this._initialScale;
 	}
 
 	public bool ToRight()

@@ -14,7 +14,7 @@ namespace UnityStandardAssets._2D
 
 		private void Awake()
 		{
-			this.m_Character = base.GetComponent<PlatformerCharacter2D>();
+			this.m_Character = GetComponent<PlatformerCharacter2D>();
 		}
 
 		private void Update()
