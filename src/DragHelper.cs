@@ -45,8 +45,6 @@ public string name;
 		
 		_vec3Offset =_trans.position - Camera.main.ScreenToWorldPoint (_vec3MouseScreenSpace);
 
-		float staytime=0;
-
 		// Dragging stops when edit mode changes, hide or background editing starts, or the pointer
 		// is over UI.
 		while (Input.GetMouseButton (0)&&!gene.editHide&&gene.editState &&!IsPointerOverUIObject()&&!gene.editBg){

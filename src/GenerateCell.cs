@@ -504,13 +504,13 @@ public partial class GenerateCell : MonoBehaviour
             {
                 string subName = subs[j];
                 if(subName=="template")continue;
-                string index4 = subs[j+1];
+                string prefabName = subs[j+1];
                 float subX = float.Parse(subs[j + 2], CultureInfo.InvariantCulture);
                 float subY = float.Parse(subs[j + 3], CultureInfo.InvariantCulture);
 				
-                if (GoByName(index4) != null)
+                if (GoByName(prefabName) != null)
                 {
-                    GameObject cell = Instantiate(GoByName(index4));
+                    GameObject cell = Instantiate(GoByName(prefabName));
                     cell.transform.position = new Vector3(subX, subY, 0);
                     cell.transform.SetParent(b.transform);
                     cell.name = subName;

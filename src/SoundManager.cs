@@ -77,7 +77,7 @@ public class SoundManager : PersistentSingleton<SoundManager>
     public void InitLoad()
     {
         _soundDictionary = new Dictionary<string, AudioClip>();
-        AudioClip[] array = Resources.LoadAll<AudioClip>("Audios");
+        AudioClip[] clips = Resources.LoadAll<AudioClip>("Audios");
 
         //读取声音设置
         MusicVolume = PlayerPrefs.GetFloat("MusicVolume", 0.5f);
@@ -88,7 +88,7 @@ public class SoundManager : PersistentSingleton<SoundManager>
         _bgMusicHost.transform.parent = transform;
         _backgroundMusic = _bgMusicHost.AddComponent<AudioSource>();
 
-        foreach (var clip in array)
+        foreach (var clip in clips)
         {
             _soundDictionary.Add(clip.name, clip);
         }
@@ -159,8 +159,7 @@ public class SoundManager : PersistentSingleton<SoundManager>
 
     public virtual void PlaySceneBackgroundMusic()
     {
-        string musicName;
-        musicName = "BG-W" + LevelManager.Instance.CurSceneSkinID;
+        string musicName = "BG-W" + LevelManager.Instance.CurSceneSkinID;
         PlayBackgroundMusic(musicName);
     }
 

@@ -115,7 +115,6 @@ public class Stompable : MonoBehaviour
             //下蜡烛方法 蜡烛被穿透时有获取到此脚本 导致报错 
             return;
         }
-        float fAgentSpeedY = agentController.m_Rigidbody2D.velocity.y;
 
         PersistentSingleton<SoundManager>.Instance.PlaySound("sfx_stompable");
         if (!agentController.State.IsDroping)

@@ -73,19 +73,19 @@ public class UIStarEffect : AnimateView
 			effect.Goto(8);
 		});
 		yield return YieldInstructionCache.WaitForSeconds(1.2f);
-		Vector2 vector = new Vector2(star.transform.position.x, star.transform.position.y);
+		Vector2 from = new Vector2(star.transform.position.x, star.transform.position.y);
 		// The star overshoots 250 units above the slot, then drops onto it in 0.15s.
-		Vector2 vector2 = new Vector2(starPosition.x , starPosition.y + 250f);
-		Vector2 vector3 = new Vector2(starPosition.x , starPosition.y);
+		Vector2 above = new Vector2(starPosition.x , starPosition.y + 250f);
+		Vector2 slot = new Vector2(starPosition.x , starPosition.y);
 		Vector3 v = new Vector3(star.rectTransform.transform.position.x, star.rectTransform.transform.position.y, - 99f);
 		Sequence s = DOTween.Sequence();
-		s.Append(DOVirtual.Vector2(vector, vector2, 0.8f, delegate (Vector2 value)
+		s.Append(DOVirtual.Vector2(from, above, 0.8f, delegate (Vector2 value)
 		{
 			star.rectTransform.transform.position = v;
 			v.x = value.x;
 			v.y = value.y;
 		}).SetEase(Ease.Linear));
-		s.Append(DOVirtual.Vector2(vector2, vector3, 0.15f, delegate (Vector2 value)
+		s.Append(DOVirtual.Vector2(above, slot, 0.15f, delegate (Vector2 value)
 		{
 			star.rectTransform.transform.position = v;
 			v.x = value.x;
@@ -99,9 +99,9 @@ public class UIStarEffect : AnimateView
 			lightStar.gameObject.SetActive(true);
 			lightStar.localScale = new Vector3(star.rectTransform.localScale.x, star.rectTransform.localScale.y, -99f);
 			lightStar.position = new Vector3(starPosition.x, starPosition.y, -99f);
-			Color endValue1 = star.color;
-			endValue1.a = 0f;
-			star.DOColor(endValue1, 0.6f).OnComplete(delegate
+			Color faded = star.color;
+			faded.a = 0f;
+			star.DOColor(faded, 0.6f).OnComplete(delegate
 			{
 				DOTween.Kill(star.transform);
 				star.gameObject.SetActive(false);
@@ -115,22 +115,15 @@ public class UIStarEffect : AnimateView
 		});
 		s.InsertCallback(1.5f, delegate
 		{
-			ImageAnim[] array = anims;
-			for (int i = 0; i < array.Length; i++)
+			foreach (ImageAnim anim in anims)
 			{
-				array[i].Play();
+				anim.Play();
 			}
 			lightStar.DOLocalMoveZ(-3.6f, 0.05f);
 		});
-		Image image = star;
-		Color endValue2 = default(Color);
-		endValue2.r = 1f;
-		endValue2.g = 1f;
-		endValue2.b = 1f;
-		endValue2.a = 0f;
 		// This 3s fade starts at 2s, so the sequence runs to 5s; the appended scale-up therefore
 		// begins at 5s.
-		s.Insert(2f, image.DOColor(endValue2, 3f));
+		s.Insert(2f, star.DOColor(new Color(1f, 1f, 1f, 0f), 3f));
 		s.Append(lightStar.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.8f));
 		yield return null;
 	}
