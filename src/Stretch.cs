@@ -68,9 +68,9 @@ public class Stretch : MonoBehaviour
         {
             UpdateNum();
 
-            // Whole cells between the handle's block and the tank centre, minus one; the cast
-            // truncates toward zero.
-            int num = (int)Mathf.Abs(transform.parent.position.x - tank.position.x) - 1;
+            // Whole cells between the handle's block and the tank centre; the cast truncates toward
+            // zero.
+            int cellsBetween = (int)Mathf.Abs(transform.parent.position.x - tank.position.x) - 1;
             var name = tank.name;
             if (name.Contains("LineMove"))
                 name = name.Substring(8);
@@ -80,21 +80,21 @@ public class Stretch : MonoBehaviour
             var tankKuan = int.Parse(texts[1]);
             if (center.name == "cross")//十字移动块
             {
-                var tempNum = right ? rightNum : leftNum;
+                var sideCount = right ? rightNum : leftNum;
                 // Name of the next cell on the stretched side, derived from the tank's first
                 // number plus the count on that side.
-                var go = "LineMove" + (tankChang + tempNum * (right ? 1 : -1)) + "_" + tankKuan;
+                var cellName = "LineMove" + (tankChang + sideCount * (right ? 1 : -1)) + "_" + tankKuan;
 
-                var g = GameObject.Find(go);
+                var existing = GameObject.Find(cellName);
                 // An existing object with MidLine or Line tag still counts as free space for a new
                 // cell.
-                if (g == null || g.CompareTag("MidLine") || g.CompareTag("Line"))
+                if (existing == null || existing.CompareTag("MidLine") || existing.CompareTag("Line"))
                 {
-                    var g1 = Instantiate(center);
-                    g1.transform.SetParent(tank);
-                    g1.name = go;
-                    g1.transform.position = tank.position + Vector3.right * tempNum * (right ? 1 : -1);
-                    g1.GetComponent<BoxCollider2D>().enabled = false;
+                    var cell = Instantiate(center);
+                    cell.transform.SetParent(tank);
+                    cell.name = cellName;
+                    cell.transform.position = tank.position + Vector3.right * sideCount * (right ? 1 : -1);
+                    cell.GetComponent<BoxCollider2D>().enabled = false;
                     transform.position = transform.position + Vector3.right * (right ? 1 : -1);
                     // The size uses the counts before this step, but the offset below uses the
                     // updated ones.
@@ -107,14 +107,14 @@ public class Stretch : MonoBehaviour
             }
             else if (center.name == "sheng")//电梯移动块
             {
-                var tempNum = right ? rightNum : leftNum;
-                var go = (tankChang) + ((tempNum + 1) * (right ? 1 : -1)) + "_" + tankKuan;
-                if (GameObject.Find(go) == null)
+                var sideCount = right ? rightNum : leftNum;
+                var cellName = (tankChang) + ((sideCount + 1) * (right ? 1 : -1)) + "_" + tankKuan;
+                if (GameObject.Find(cellName) == null)
                 {
-                    var g1 = Instantiate(center);
-                    g1.transform.SetParent(tank);
-                    g1.name = go;
-                    g1.transform.position = tank.position + Vector3.right * (tempNum + 1) * (right ? 1 : -1);
+                    var cell = Instantiate(center);
+                    cell.transform.SetParent(tank);
+                    cell.name = cellName;
+                    cell.transform.position = tank.position + Vector3.right * (sideCount + 1) * (right ? 1 : -1);
                     // Moves end marker b or a outward one unit along with the new cell.
                     tank.Find(right ? "b" : "a").position = tank.Find(right ? "b" : "a").position + Vector3.right * (right ? 1 : -1);
                     transform.position = transform.position + Vector3.right * (right ? 1 : -1);
@@ -128,14 +128,14 @@ public class Stretch : MonoBehaviour
             }
             else if (center != null)//其他
             {
-                if (GameObject.Find((tankChang) + ((num + 2) * (right ? 1 : -1)) + "_" + tankKuan) == null)
+                if (GameObject.Find((tankChang) + ((cellsBetween + 2) * (right ? 1 : -1)) + "_" + tankKuan) == null)
                 {
-                    var g1 = Instantiate(center);
-                    g1.transform.SetParent(tank);
-                    g1.transform.position = tank.position + Vector3.right * (num + 1) * (right ? 1 : -1);
+                    var cell = Instantiate(center);
+                    cell.transform.SetParent(tank);
+                    cell.transform.position = tank.position + Vector3.right * (cellsBetween + 1) * (right ? 1 : -1);
                     transform.parent.position += Vector3.right * (right ? 1 : -1);
-                    transform.parent.name = (tankChang) + ((num + 2) * (right ? 1 : -1)) + "_" + tankKuan;
-                    g1.name = (tankChang) + ((num + 1) * (right ? 1 : -1)) + "_" + tankKuan;
+                    transform.parent.name = (tankChang) + ((cellsBetween + 2) * (right ? 1 : -1)) + "_" + tankKuan;
+                    cell.name = (tankChang) + ((cellsBetween + 1) * (right ? 1 : -1)) + "_" + tankKuan;
                     CacheHandler.Instance().swallowInput = true;
                     if (right)
                     {
