@@ -45,7 +45,7 @@ public static class Play
     }
 }
 
-/// <summary>The play jobs (JOBS.md 3 to 8), each run from the start on a small map with the on-screen buttons.</summary>
+/// <summary>The play jobs, each run from the start on a small map with the on-screen buttons.</summary>
 public class PlayTests
 {
     static LevelManager LM => LevelManager.Instance;
